@@ -1,7 +1,13 @@
 using UnityEngine;
 
 public enum BattleKeyType {
-	Center, Up, Down, Right, Left, ButtonA, ButtonB, ButtonC, ButtonD
+	Center, Up, Down, Right, Left, ButtonA, ButtonB, ButtonC, ButtonD, Select, SoundOn, SoundOff
+}
+
+// キー配置（BattleKey.KeyType の値）
+public static class BattleKeyType_Type {
+	public const int RightKey = 0;
+	public const int LeftKey = 1;
 }
 
 /* バトル用キークラス(暫定) */
@@ -17,7 +23,7 @@ public static class BattleKey {
 		}
 	}
 
-	private static bsSprite[] key = new bsSprite[9];
+	private static bsSprite[] key = new bsSprite[12];
 	public static bsTouchStatus GetKeyStatus (BattleKeyType type) {
 		if(key[(int) type] == null) {
 			key[(int) type] = new bsSprite();
@@ -35,6 +41,6 @@ public static class BattleKey {
 	}
 	
 	public static void Init () {
-		key = new bsSprite[9];
+		key = new bsSprite[12];
 	}
 }

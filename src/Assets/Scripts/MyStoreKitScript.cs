@@ -84,8 +84,14 @@ public class MyStoreKitScript : MonoBehaviour {
 	private void OnDestroy(){
 	}
 	private void OnEnable(){
+		GoogleIABManager.purchaseCompleteAwaitingVerificationEvent += purchaseCompleteAwaitingVerificationEvent;
+		GoogleIABManager.purchaseFailedEvent += purchaseFailedEvent;
+		GoogleIABManager.queryInventoryFailedEvent += queryInventoryFailedEvent;
 	}
 	private void OnDisable(){
+		GoogleIABManager.purchaseCompleteAwaitingVerificationEvent -= purchaseCompleteAwaitingVerificationEvent;
+		GoogleIABManager.purchaseFailedEvent -= purchaseFailedEvent;
+		GoogleIABManager.queryInventoryFailedEvent -= queryInventoryFailedEvent;
 	}
 	
 	
@@ -98,10 +104,11 @@ public class MyStoreKitScript : MonoBehaviour {
 	}
 
 	public void Store(int index){
+		GoogleIAB.purchaseProduct(itemList[index].id);
 	}
 
 	public void ReStore(){
-		
+		GoogleIAB.queryInventory(GetItemIds());
 	}
 
 
@@ -111,6 +118,7 @@ public class MyStoreKitScript : MonoBehaviour {
 
 	private void purchaseCompleteAwaitingVerificationEvent(string purchaseData, string signature){
 		Log("purchaseCompleteAwaitingVerificationEvent. purchaseData: " + purchaseData + ", signature: " + signature);
+		StoreCompletion(GetItemID(purchaseData));
 
 
 	

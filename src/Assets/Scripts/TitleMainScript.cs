@@ -59,7 +59,7 @@ public class TitleMainScript : MonoBehaviour {
 		sound.Mute = UserData.Sound;
 		sound.GetSound ("Bgm").Play ();
 
-		if (PlayerPrefs.GetInt ("NomalClear") == 0) {
+		if (PlayerPrefs.GetInt (ConstUtil.KEY_NORMAL_CLEAR) == 0) {
 			GameObject GO = Difficulty [3];
 			GO.GetComponent<TextMesh>().color = Color.gray;
 			GO.GetComponent<BoxCollider2D>().enabled = false;

@@ -13,6 +13,11 @@ public static class BattleItemData
 		public string[] text = new string[2];
 	}
 	
+	public enum TrapItemID
+	{
+		trap1 = 4,	// 床のトラップ
+	}
+	
 	enum difficulty
 	{
 		easy,

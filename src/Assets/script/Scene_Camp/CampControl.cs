@@ -162,6 +162,12 @@ public class CampControl : MonoBehaviour
 
         cv_fairy = GameObject.Find("Canvas_fairy").GetComponent<Canvas>();
         cv_fairy.enabled = false;
+
+        cv_option = GameObject.Find("Canvas_option").GetComponent<Canvas>();
+        cv_option.enabled = false;
+
+        img_soundOn = GameObject.Find("image_soundOn").GetComponent<Image>();
+        img_soundOff = GameObject.Find("image_soundOff").GetComponent<Image>();
              
 
         jobArrow = GameObject.Find("text_arrow");

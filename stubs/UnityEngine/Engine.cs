@@ -355,7 +355,7 @@ namespace UnityEngine
 			if (from is Behaviour) ((Behaviour)to).CopyEnabled((Behaviour)from);
 			for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					bool serialized = t.Assembly == engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized);
+					bool serialized = t.Assembly == engine || ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false));
 					if (!serialized) continue;
 					object v = f.GetValue(from);
 					Object o = v as Object;

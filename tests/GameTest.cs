@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,6 +13,7 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	readonly string folder = Path.Combine(Path.GetTempPath(), "gyugyu-" + Guid.NewGuid().ToString("N"));
+	readonly List<string> expected = new List<string>();
 
 	protected GameTest()
 	{
@@ -22,11 +24,16 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
-		string[] errors = EngineHost.Errors.ToArray();
+		string[] errors = EngineHost.Errors.Where(e => !expected.Any(e.Contains)).ToArray();
+		string[] missing = expected.Where(p => !EngineHost.Errors.Any(e => e.Contains(p))).ToArray();
 		EngineHost.Reset();
 		try { Directory.Delete(folder, true); } catch (IOException) { }
-		Assert.Empty(errors);
+		Assert.True(errors.Length == 0, string.Join("\n", errors.Take(3)));
+		Assert.Empty(missing);
 	}
+
+	// このテストで出るはずのエラー（出なければ失敗）
+	protected void ExpectError(string part) { expected.Add(part); }
 
 	// 新しい起動の代わり：セーブファイルを読み直させる
 	protected static void Relaunch()

@@ -17,8 +17,8 @@ public class BattleCharacterScript : MonoBehaviour
 	protected static readonly int[] dx = { 0, 1, 0, -1 };
 	protected static readonly int[] dy = { -1, 0, 1, 0 };
 
-	public bsSprite sprite = new bsSprite();
-	bsSprite characterObject;
+	public bsSprite sprite = new bsSprite();	// 子オブジェクトの絵
+	bsGameObject characterObject;
 	int frameCount;
 	int mapX, mapY;
 	int moveToMapX, moveToMapY;
@@ -27,7 +27,7 @@ public class BattleCharacterScript : MonoBehaviour
 	bool moveFlag;
 	CharacterWay way = CharacterWay.Down;
 
-	public bsSprite CharacterObject { get { return characterObject; } }
+	public bsGameObject CharacterObject { get { return characterObject; } }
 	public int FrameCount { get { return frameCount; } }
 	public int MapX { get { return mapX; } }
 	public int MapY { get { return mapY; } }
@@ -69,7 +69,7 @@ public class BattleCharacterScript : MonoBehaviour
 		mapX = moveToMapX = moveLastMaxX = x;
 		mapY = moveToMapY = moveLastMaxY = y;
 		moveFlag = false;
-		sprite.xy = TilePosition( x, y );
+		transform.position = TilePosition( x, y );
 	}
 
 	public bool MoveUp() { way = CharacterWay.Up; return Move( 0 ); }
@@ -99,9 +99,11 @@ public class BattleCharacterScript : MonoBehaviour
 	}
 
 	void Awake() {
-		sprite.gameObject = gameObject;
+		characterObject = new bsGameObject();
+		characterObject.gameObject = gameObject;
+		gameObject.AddComponent<bsGameObjectScript>();
+		sprite.CreateSprite( gameObject, null );
 		sprite.TexturePivot = new Vector2( 0.5f, 1 );
-		characterObject = sprite;
 		SendMessage( "OnAwake", SendMessageOptions.DontRequireReceiver );
 	}
 
@@ -113,7 +115,7 @@ public class BattleCharacterScript : MonoBehaviour
 		frameCount++;
 		if( moveFlag ) {
 			moveFrame++;
-			sprite.xy = Vector3.Lerp( TilePosition( moveLastMaxX, moveLastMaxY ), TilePosition( moveToMapX, moveToMapY ), (float)moveFrame / MOVE_FRAME );
+			transform.position = Vector3.Lerp( TilePosition( moveLastMaxX, moveLastMaxY ), TilePosition( moveToMapX, moveToMapY ), (float)moveFrame / MOVE_FRAME );
 			if( moveFrame >= MOVE_FRAME ) {
 				mapX = moveToMapX;
 				mapY = moveToMapY;

@@ -17,6 +17,11 @@ public class BattleTests : BattleTest
 		Assert.Equal("0ターン", Status("TurnCountText"));
 		Assert.Equal("1", Status("FloorText"));
 		Assert.Equal(1, UserData.PlayCount);
-		Assert.NotNull(BattleMap.GetEnemy(3, 4));
+		for (int x = 0; x < BattleMap.MapWidth; x++) {
+			for (int y = 0; y < BattleMap.MapHeight; y++) {
+				bool free = !BattleMap.GetMapHitFlag(x, y) && BattleMap.GetItemBox(x, y) == null && (x != 3 || y != 5);
+				Assert.Equal(free, BattleMap.GetEnemy(x, y) != null);
+			}
+		}
 	}
 }

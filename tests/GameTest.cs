@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.Reset();
 		EngineHost.PersistentDataPath = folder;
+		UnityEngine.Random.InitState(1);
 		Relaunch();
 	}
 

@@ -94,7 +94,7 @@ namespace UnityEngine
 		public static float value { get { return (float)random.NextDouble(); } }
 		// 整数は max を含まない
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
-		// 小数は max を含む
+		// 小数は min 以上 max 未満
 		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
 }

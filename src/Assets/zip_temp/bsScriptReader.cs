@@ -300,7 +300,7 @@ public class bsScriptReader {
 		#region 文字列変換
 		if( textInFlag == false ) {
 			//イコールがあったら消去（代入用）
-			if( text[0] =='=' && text[1] != '=') {
+			if( text.Length > 1 && text[0] =='=' && text[1] != '=') {
 				text = text.Replace( "=", string.Empty ); 
 				if (0 <= pos) {
 					text = text.Substring(pos-1);

@@ -739,6 +739,7 @@ public class CampControl : MonoBehaviour
 
                 updateJobItemCount();
 
+                changeSprite();
             }
 
         }

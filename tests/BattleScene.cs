@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 // Scene_Battle のオブジェクトとプレハブ。シーンファイルの代わり
@@ -8,6 +9,13 @@ public abstract class BattleTest : GameTest
 	static readonly string[] status = { "PlayerLvText", "PlayerHp/Text", "PlayerHp/Gauge", "TurnCountText", "PlayerSp/Text", "PlayerSp/Gauge", "FloorText", "FloorText/FloorTextSuffix", "CoinText", "PlayerExp/Text", "PoisonIcon", "SirenText", "PlayerNameText" };
 	static readonly string[] score = { "MaxFloorText", "PlayCountText", "JobChangeCountText", "ClearCountText", "MinClearTurnText", "MonsterCountText" };
 	static readonly string[] jobStatus = { "Job", "level", "tairyoku", "maryoku", "seityou" };
+
+	// 新しい起動の代わり：static のメッセージウィンドウ（前のテストのフレーム番号）とアイテム窓の列を戻す
+	protected BattleTest()
+	{
+		typeof(BattleMainScript).GetField("textWindow", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new bsTextWindow());
+		typeof(BattleItemWindowScript).GetField("iors", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+	}
 
 	protected static void StartBattle()
 	{
@@ -35,8 +43,6 @@ public abstract class BattleTest : GameTest
 		Find(sound, "bgm").GetComponent<AudioSource>().loop = true;
 		Child(root, "MainScript").AddComponent<BattleMainScript>();
 		GameObject gui = Find(root, "GUI");
-		gui.transform.SetParent(null);
-		gui.transform.SetParent(root.transform);	// MainScript の Awake が先
 		Child(root, "Light").AddComponent<BattleLightScript>();
 		Child(root, "AdMob").AddComponent<AdMob>();
 		Child(root, "ScreenFader").AddComponent<ScreenFader>();
@@ -61,19 +67,20 @@ public abstract class BattleTest : GameTest
 		}
 		GameObject item = Window(gui, "ItemWindow", 0);
 		Find(item, "Window").SetActive(false);
-		item.AddComponent<BattleItemWindowScript>();
 		GameObject select = Window(gui, "SelectWindow", 3);
 		GameObject scoreWindow = Child(Find(select, "Window"), "ScoreWindow");
 		foreach (string name in score) Button(scoreWindow, name, 0, 0);
 		GameObject jobWindow = Child(Find(select, "Window"), "JobWindow");
 		foreach (string name in jobStatus) Button(jobWindow, name, 0, 0);
-		select.AddComponent<BattleSelectWindowScript>();
 		Window(gui, "GameOverWindow", 2).AddComponent<BattleGameOverScript>();
 
 		Keymanager keymanager = Child(root, "Keycontrol").AddComponent<Keymanager>();
 		Set(keymanager, "key0", keys[0]);
 		Set(keymanager, "key1", keys[1]);
 		root.SetActive(true);
+		// ウィンドウの Update はプレイヤーの後（ウィンドウを A で閉じたフレームにプレイヤーが歩かない）
+		item.AddComponent<BattleItemWindowScript>();
+		select.AddComponent<BattleSelectWindowScript>();
 	}
 
 	// ウィンドウ：Window の下に Select と Menu0.. を並べる
@@ -97,7 +104,7 @@ public abstract class BattleTest : GameTest
 
 	protected static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
 	protected static BattlePlayerScript Player { get { return BattlePlayerScript.player; } }

@@ -265,9 +265,9 @@ public static class BattleMap
 		BattlePlayerScript.player.HpMax = BattleMainScript.battleSave.iMAX_HP;
 		BattlePlayerScript.player.SpMax = BattleMainScript.battleSave.iMAX_SP;
 		BattlePlayerScript.player.Hp = BattleMainScript.battleSave.iHP;
-		BattlePlayerScript.player.Sp = BattleMainScript.battleSave.iSP;
 		BattlePlayerScript.player.Poison = BattleMainScript.battleSave.Poison;
 		BattlePlayerScript.player.BattleTurnCount = BattleMainScript.battleSave.iBattleTurn;
+		BattlePlayerScript.player.Sp = BattleMainScript.battleSave.iSP;
 		BattlePlayerScript.player.WispTurnCount = BattleMainScript.battleSave.iWispTurn;
 		BattlePlayerScript.player.StopCount = BattleMainScript.battleSave.iStopCount;
 		

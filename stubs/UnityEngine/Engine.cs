@@ -152,14 +152,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in coroutines) {
-				if (co.owner == owner) co.done = true;
-			}
-			coroutines.RemoveAll(c => c.done);
-		}
-
 		static void Step(Coroutine co)
 		{
 			co.lastStep = Time.frames;

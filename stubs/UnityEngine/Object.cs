@@ -57,7 +57,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -168,10 +167,9 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			owner.SendMessage(methodName, value, options);
@@ -198,7 +196,6 @@ namespace UnityEngine
 		internal bool awoken, started, enableCalled;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -209,7 +206,7 @@ namespace UnityEngine
 		readonly List<Transform> children = new List<Transform>();
 		Vector3 localPos;
 
-		public Vector3 localScale = Vector3.one;
+		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Vector3 position {
@@ -217,9 +214,7 @@ namespace UnityEngine
 			set { localPos = parentTransform == null ? value : value - parentTransform.position; }
 		}
 
-		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		public Transform parent { get { return parentTransform; } }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }

@@ -48,7 +48,7 @@ namespace UnityEngine
 		}
 		internal static void Reload() { store = null; }
 
-		public static void Save()
+		static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(Data));
@@ -81,11 +81,6 @@ namespace UnityEngine
 		{
 			Data.ints.Remove(key);
 			Data.strings.Remove(key);
-			Save();
-		}
-		public static void DeleteAll()
-		{
-			store = new Store();
 			Save();
 		}
 	}
@@ -188,7 +183,7 @@ namespace UnityEngine
 	// ホストがポインタを押す・離す。位置は画面のピクセル（左下が原点）
 	public static class Input
 	{
-		static bool down, up, held, nextDown, nextUp;
+		static bool down, up, nextDown, nextUp;
 		static Vector3 position, nextPosition;
 
 		internal static void Queue(bool press, Vector2 at)
@@ -201,15 +196,12 @@ namespace UnityEngine
 			down = nextDown;
 			up = nextUp;
 			if (down || up) position = nextPosition;
-			if (down) held = true;
-			if (up) held = false;
 			nextDown = nextUp = false;
 		}
-		internal static void Clear() { down = up = held = nextDown = nextUp = false; }
+		internal static void Clear() { down = up = nextDown = nextUp = false; }
 
 		public static Vector3 mousePosition { get { return position; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
-		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 	}
 
@@ -220,7 +212,6 @@ namespace UnityEngine
 		{
 			public void Authenticate(Action<bool> callback) { callback(false); }
 			public string userName { get { return string.Empty; } }
-			public bool authenticated { get { return false; } }
 		}
 		static readonly LocalUser user = new LocalUser();
 
@@ -240,7 +231,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		string userName { get; }
-		bool authenticated { get; }
 	}
 }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// ゲージ。値と最大値から割合を出す
+// ゲージ（値と最大値）
 public class bsGaugeSprite : bsSprite {
 	int gaugeValue;
 	int gaugeValueMax = 1;
@@ -13,5 +13,4 @@ public class bsGaugeSprite : bsSprite {
 		get { return gaugeValueMax; }
 		set { gaugeValueMax = value; }
 	}
-	public float GaugeRate { get { return gaugeValueMax <= 0 ? 0 : Mathf.Clamp01( (float)gaugeValue / gaugeValueMax ); } }
 }

@@ -10,7 +10,7 @@ public class bsPackingTextureScript : MonoBehaviour {
 
 	public void UpdatePackTexture( bool isForce ) {
 		if( packTexture != null && !isForce ) return;
-		packTexture = new bsPackingTexture( GetComponentsInChildren<bsTextureSettingScript>() );
+		packTexture = new bsPackingTexture();
 	}
 
 	// 絵が無いときは 1 コマの空の設定を作る

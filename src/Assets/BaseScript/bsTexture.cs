@@ -1,7 +1,5 @@
-// パック済みテクスチャ（まとめたテクスチャ設定）と単体テクスチャ
+// パック済みテクスチャ（絵は無いので中身は無い）と単体テクスチャ
 public class bsPackingTexture {
-	public readonly bsTextureSettingScript[] Settings;
-	public bsPackingTexture( bsTextureSettingScript[] settings ) { Settings = settings; }
 }
 
 public class bsTexture {

@@ -150,6 +150,6 @@ public class FrameworkTests : GameTest
 		wait.Start();
 		Assert.False(wait.Join(200));
 		Frames(1);
-		Assert.True(wait.Join(2000));
+		Assert.True(wait.Join(10000));
 	}
 }

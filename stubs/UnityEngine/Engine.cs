@@ -80,16 +80,15 @@ namespace UnityEngine
 
 		#region 呼び出し
 		// スクリプトの例外は Unity と同じくログに出してフレームを続ける
-		internal static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
+		internal static void Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
 		{
 			try {
-				return m.Invoke(mb, args);
+				m.Invoke(mb, args);
 			} catch (TargetInvocationException e) {
 				Debug.LogException(e.InnerException ?? e);
 			} catch (ArgumentException e) {
 				Debug.LogException(e);
 			}
-			return null;
 		}
 
 		static void Call(MonoBehaviour mb, string name)
@@ -186,7 +185,6 @@ namespace UnityEngine
 				if (endOfFrame) ready = co.wait is WaitForEndOfFrame;
 				else if (co.wait is WaitForEndOfFrame) ready = false;
 				else if (co.wait is WaitForSeconds) ready = Time.frames / 60.0 >= co.resumeAt;
-				else if (co.wait is Coroutine) ready = ((Coroutine)co.wait).done;
 				else ready = co.lastStep < Time.frames;
 				if (ready) Step(co);
 			}

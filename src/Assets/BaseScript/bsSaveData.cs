@@ -10,12 +10,9 @@ public static class bsFile {
 	public static string GetPath( bsFolderType type ) {
 		return Path.Combine( Application.persistentDataPath, type.ToString() );
 	}
-	// isAllFolder なら全部の種類のフォルダに作る
+	// isAllFolder は全部の種類のフォルダに（種類は Data だけ）
 	public static void CreateDirectory( string path, bool isAllFolder ) {
-		foreach( bsFolderType type in System.Enum.GetValues( typeof( bsFolderType ) ) ) {
-			if( !isAllFolder && type != bsFolderType.Data ) continue;
-			Directory.CreateDirectory( Path.Combine( GetPath( type ), path ) );
-		}
+		Directory.CreateDirectory( Path.Combine( GetPath( bsFolderType.Data ), path ) );
 	}
 }
 

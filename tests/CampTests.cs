@@ -357,6 +357,7 @@ public class CampTests : GameTest
 	public void J15_CaveStopsBgmAndFadesToBattle()
 	{
 		Records(0);
+		PlayerPrefs.SetInt("difficulty", 2);
 		Arrive();
 		camp.btn_cave();
 		Assert.Null(Bgm);
@@ -364,7 +365,7 @@ public class CampTests : GameTest
 		Assert.Equal("camp_new", Scene);
 		Seconds(0.1f);
 		Assert.Equal("Scene_Battle", Scene);
-		Assert.Equal(-1, Pref("KEY_GAME_MODE"));
+		Assert.Equal(2, Pref("KEY_GAME_MODE"));
 	}
 
 	[Fact]
@@ -384,6 +385,12 @@ public class CampTests : GameTest
 		Assert.Null(Bgm);
 		Seconds(0.8f);
 		Assert.Equal("Scene_Battle", Scene);
+
+		// サイレンの後でも、洞窟はタイトルで選んだ難易度に戻す
+		PlayerPrefs.SetInt("difficulty", 1);
+		Arrive();
+		camp.btn_cave();
+		Assert.Equal(0, Pref("KEY_GAME_MODE"));
 	}
 
 	[Fact]

@@ -95,8 +95,7 @@ public class iTween : MonoBehaviour {
 		elapsed = 0f;
 		switch (loopType) {
 		case LoopType.loop:
-			// MoveTo starts again from its start point, MoveAdd from where it arrived
-			if (add) start = start + amount;
+			// MoveTo and MoveAdd start again from their start point
 			Position = start;
 			break;
 		case LoopType.pingPong:

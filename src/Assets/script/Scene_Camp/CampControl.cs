@@ -951,6 +951,7 @@ public class CampControl : MonoBehaviour
 
     public void btn_cave()
     {
+        PlayerPrefs.SetInt(ConstUtil.KEY_GAME_MODE, PlayerPrefs.GetInt("difficulty") == 2 ? 2 : 0);
         BgmManager.Instance.StopImmediately();
         FadeManager.Instance.LoadLevel("Scene_Battle", 0.70f);
     }

@@ -354,7 +354,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J15_CaveStopsBgmAndFadesToBattle()
+	public void J15_CaveSetsModeFromTitleChoiceStopsBgmAndFadesToBattle()
 	{
 		Records(0);
 		PlayerPrefs.SetInt("difficulty", 2);
@@ -369,7 +369,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J15_SirenDungeonNeedsVeteranRecord()
+	public void J15_SirenDungeonNeedsVeteranRecordThenCaveIsNormalAgain()
 	{
 		Records(0);
 		Arrive();

@@ -41,8 +41,10 @@ public class BattleMoreTests : BattleTest
 		Assert.False(bsWindow.FindGuiObject("ButtomStatus/Key0").activeSelf);
 		Assert.Equal(1, BattleKey.KeyType);
 		Assert.Equal(1, UserData.KeyType);
-		Key(BattleKeyType.Up);
-		Key(BattleKeyType.Up);
+		Key(BattleKeyType.Down);	// 3 はランキング
+		Key(BattleKeyType.ButtonA);
+		Assert.Contains("ShowLeaderboardUI (not signed in)", EngineHost.Log);
+		Key(BattleKeyType.Down);
 		Key(BattleKeyType.ButtonA);
 		Assert.False(BattleSelectWindowScript.isOpen);
 	}
@@ -78,7 +80,6 @@ public class BattleMoreTests : BattleTest
 	[Fact]
 	public void J23_GameOverNeverLowersRecords()
 	{
-		_ = UserData.Sound;	// setter はセーブを読まない
 		UserData.EnemyKillCount = 50;
 		UserData.SurvivalTurn = 100;
 		StartBattle();
@@ -309,7 +310,6 @@ public class BattleMoreTests : BattleTest
 	[Fact]
 	public void J27_SavedMuteAndKeyLayoutCarryIntoTheBattle()
 	{
-		_ = UserData.Sound;
 		UserData.Sound = true;
 		UserData.KeyType = 1;
 		StartBattle();
@@ -317,6 +317,7 @@ public class BattleMoreTests : BattleTest
 		Assert.True(bsWindow.FindGuiObject("ButtomStatus/Key1/SoundOff").activeSelf);
 		Assert.False(bsWindow.FindGuiObject("ButtomStatus/Key0").activeSelf);
 		Key(BattleKeyType.Select);
+		Key(BattleKeyType.Up);
 		Key(BattleKeyType.Up);
 		Key(BattleKeyType.ButtonA);
 		Assert.True(bsWindow.FindGuiObject("ButtomStatus/Key0").activeSelf);

@@ -67,7 +67,7 @@ public abstract class BattleTest : GameTest
 		}
 		GameObject item = Window(gui, "ItemWindow", 0);
 		Find(item, "Window").SetActive(false);
-		GameObject select = Window(gui, "SelectWindow", 3);
+		GameObject select = Window(gui, "SelectWindow", 4);
 		GameObject scoreWindow = Child(Find(select, "Window"), "ScoreWindow");
 		foreach (string name in score) Button(scoreWindow, name, 0, 0);
 		GameObject jobWindow = Child(Find(select, "Window"), "JobWindow");

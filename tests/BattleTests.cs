@@ -20,12 +20,20 @@ public class BattleTests : BattleTest
 		Assert.Equal("0ターン", Status("TurnCountText"));
 		Assert.Equal("1", Status("FloorText"));
 		Assert.Equal(1, UserData.PlayCount);
+		int nx = BattleMainScript.battleSave.iNextX, ny = BattleMainScript.battleSave.iNextY;
+		Assert.True(BattleMap.isMapNext(nx, ny));	// 出口はセーブにも
 		for (int x = 0; x < BattleMap.MapWidth; x++) {
 			for (int y = 0; y < BattleMap.MapHeight; y++) {
-				bool free = !BattleMap.GetMapHitFlag(x, y) && BattleMap.GetItemBox(x, y) == null && (x != 3 || y != 5);
+				bool free = !BattleMap.GetMapHitFlag(x, y) && BattleMap.GetItemBox(x, y) == null && (x != 3 || y != 5) && (x != nx || y != ny);
 				Assert.Equal(free, BattleMap.GetEnemy(x, y) != null);
 			}
 		}
+		// 出口へ一歩で次の階
+		BattleMap.GetEnemy(nx, ny + 1).Delete();
+		Player.SetPosition(nx, ny + 1);
+		Step(BattleKeyType.Up);
+		Seconds(0.7f);
+		Assert.Equal("2", Status("FloorText"));
 	}
 }
 
@@ -45,11 +53,11 @@ public class BattlePlayTests : BattleTest
 	static BattleEnemyScript Boss(int n) { return BattleEnemyScript.EnemyList.Find(e => e.isBoss == n); }
 	static void NoBoss() { BattleEnemyScript.EnemyList.FindAll(e => e.isBoss > 0).ForEach(e => e.Delete()); }
 
-	// (x, y) の敵をどけて宝箱を置く（type 1 は床のトラップ）
+	// (x, y) の敵をどけて宝箱を置く（もうある宝箱はそのまま使う。type 1 は床のトラップ）
 	static void Box(int x, int y, int item, bool trap = false, int type = 0)
 	{
 		if (Enemy(x, y) != null) Enemy(x, y).Delete();
-		BattleItemBoxScript box = BattleItemBoxScript.CreateItemBox(x, y);
+		BattleItemBoxScript box = BattleMap.GetItemBox(x, y) ?? BattleItemBoxScript.CreateItemBox(x, y);
 		Set(box, "itemID", item);
 		Set(box, "trapFlag", trap);
 		Set(box, "boxType", type);
@@ -180,8 +188,9 @@ public class BattlePlayTests : BattleTest
 		Assert.EndsWith("しかし、アイテムが いっぱいだ ", Message);
 		Assert.Equal(0, UserItemData.GetItemCount(6));
 		Player.Job = 3;
-		Box(5, 1, 3, true);
-		Step(BattleKeyType.Up);
+		Box(5, 3, 3, true);	// (5, 1) は出口
+		UnityEngine.Random.InitState(2);	// 盗賊がよける乱数
+		Step(BattleKeyType.Down);
 		Assert.EndsWith("トラップをかいひした！", Message);
 		Assert.Equal(13, Player.Hp);
 	}
@@ -266,8 +275,9 @@ public class BattlePlayTests : BattleTest
 	{
 		Start();
 		Assert.Contains("ミノタウロスがあらわれた！", Message);
-		Boss(7).Delete();
-		BattleEnemyScript boss = Boss(2);
+		BattleEnemyScript boss = Enemy(1, 2);	// ボス 1 の場所（mox0_3）
+		Assert.Equal(2, boss.isBoss);
+		Enemy(1, 1).Delete();	// ウィスプの場所のもう一体
 		Enemy(3, 3).Delete();
 		boss.SetPosition(3, 3);	// プレイヤーまで 2 マス
 		Player.HpMax = 500;
@@ -310,6 +320,7 @@ public class BattlePlayTests : BattleTest
 		AudioSource jingle = bsWindow.FindObject("Sound/GameClear").GetComponent<AudioSource>();
 		jingle.clip = AudioClip.Create("GameClear", 88200, 1, 44100, false);	// 2 秒
 		Player.Lv = 31;
+		PlayerPrefs.SetInt("LEADERBOARD_ID_NORMAL", 100);	// 前の記録より速いクリア
 		Step(BattleKeyType.Down);
 		Assert.Contains("魔王 を たおした！\n\n魔王\n「ぐおお…", Message);
 		Assert.True(BattleMainScript.isGameClear);
@@ -330,6 +341,7 @@ public class BattlePlayTests : BattleTest
 		Assert.Equal("Scene_Battle", Scene);
 		Seconds(0.3f);
 		Assert.Equal("ending", Scene);
+		Assert.Equal(2, PlayerPrefs.GetInt("LEADERBOARD_ID_NORMAL"));
 	}
 
 	// ボスはターン数でも出る：50 でサキュバス、100 でデーモン、150 で勇者のしかばね。魔王は四天王を倒すまで出ない

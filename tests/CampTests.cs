@@ -83,10 +83,9 @@ public class CampTests : GameTest
 		Frames(1);
 	}
 
-	// UserData の setter はセーブを読まないので、先に getter で読ませる
+	// 記録（コイン、討伐数、最短ターン）
 	static void Records(int coins, int kills = 0, int minTurn = 999)
 	{
-		_ = UserData.Sound;
 		UserData.CoinCount = coins;
 		UserData.EnemyKillCount = kills;
 		UserData.MinTurn = minTurn;
@@ -229,7 +228,7 @@ public class CampTests : GameTest
 	[Fact]
 	public void J09_MerchantSellsJobItemsForCoins()
 	{
-		Records(1200);
+		Records(2200);
 		Arrive();
 		camp.btn_shop();
 		Assert.True(Open("Canvas_merchant"));
@@ -240,15 +239,18 @@ public class CampTests : GameTest
 		camp.btnA();
 		Assert.Equal("盗賊の腕輪を購入した。", main.text);
 		Assert.Equal(1, UserData.getJobItemCount(3));
-		Assert.Equal("200", coins.text);
+		Assert.Equal("1200", coins.text);
 		Assert.False(Open("Canvas_merchant"));
+		camp.btnA();	// 閉じた店ではもう買わない
+		Assert.Equal(1, UserData.getJobItemCount(3));
+		Assert.Equal(1200, UserData.CoinCount);
 
 		camp.btn_shop();
 		camp.btnUp();
 		Assert.Equal(ConstUtil.ItemProp[6], main.text);
 		camp.btnA();
 		Assert.Equal("残念だがお金がたりないようだ", main.text);
-		Assert.Equal(200, UserData.CoinCount);
+		Assert.Equal(1200, UserData.CoinCount);
 		Assert.Equal(0, UserData.getJobItemCount(8));
 	}
 
@@ -329,6 +331,15 @@ public class CampTests : GameTest
 		Assert.Equal("達成", Txt("panel_medal4/condition41").text);
 		Assert.Equal("未達成", Txt("panel_medal4/condition40").text);
 		Assert.Equal("称号", Txt("panel_medal4/title_head4").text);
+		// 200 ターン以内、100 ターン以内、スキルも使わないクリア
+		UserData.MinTurn = 100;
+		UserData.ClearWithoutSkill = true;
+		camp.showOptionPanel(4);
+		Assert.Equal("達成", Txt("panel_medal4/condition40").text);
+		Assert.Equal("称号獲得！", Txt("panel_medal4/title_head4").text);
+		camp.showOptionPanel(5);
+		for (int j = 0; j < 3; j++) Assert.Equal("達成", Txt("panel_medal5/condition5" + j).text);
+		Assert.Equal("称号獲得！", Txt("panel_medal5/title_head5").text);
 		camp.btn_option();
 		Assert.False(Open("Canvas_option"));
 	}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -70,6 +71,21 @@ public class FrameworkTests : GameTest
 		ExpectError("ScriptError!");
 	}
 
+	// 新しいフラグへの AddFlag、名前の頭が同じ変数、; だけの引数と最後の空の引数
+	[Fact]
+	public void J33_AddFlagLongerNamesAndEmptyArguments()
+	{
+		bsScriptReader reader = Script("$a = 1;\n$ab = 2;\nAddFlag n, 3;\nSay $ab,;\nLast 4,");
+		for (int i = 0; i < 3; i++) Assert.Null(reader.LoadComand());
+		Assert.Equal("Say", reader.LoadComand());
+		Assert.Equal(3, reader.GetFlag("n"));
+		Assert.Equal("2", reader.LoadArgument());
+		Assert.Equal("", reader.LoadArgument());
+		Assert.Equal("Last", reader.LoadComand());
+		Assert.Equal(4, reader.LoadArgumentInt());
+		Assert.Equal("", reader.LoadArgument());
+	}
+
 	[Fact]
 	public void J34_PercentAndWeightedDraws()
 	{
@@ -92,11 +108,22 @@ public class FrameworkTests : GameTest
 		Assert.False(ints.ContainsKey("none") || floats.ContainsKey("none"));
 		Assert.InRange(ints["one"], 4500, 5500);
 		Assert.InRange(floats["half"], 4500, 5500);
+		// 小数点がカンマの地域でも 0.5 % は 0.5 %
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			half = 0;
+			for (int i = 0; i < 20000; i++) if (Probability.DetectFromPercent(0.5f)) half++;
+			Assert.InRange(half, 60, 140);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
 	public void J35_ProgressSurvivesRelaunch()
 	{
+		UserData.SaveUpdate();	// 読む前でも書ける
 		Assert.Equal(0, UserData.CoinCount);
 		UserData.CoinCount = 1200;
 		UserData.setJobItemCount(3, 4);

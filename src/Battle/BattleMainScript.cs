@@ -161,7 +161,7 @@ public class BattleMainScript : MonoBehaviour {
 			if(!Sound.GetSound("GameClear").isPlaying) {
 				if(bsTouch.GetRectStatus(new Rect(0, 0, bsWindow.width, bsWindow.height)) == bsTouchStatus.End) {
 
-					if(PlayerPrefs.GetInt(ScoreId) <= BattlePlayerScript.player.BattleTurnCount) {
+					if(!PlayerPrefs.HasKey(ScoreId) || PlayerPrefs.GetInt(ScoreId) >= BattlePlayerScript.player.BattleTurnCount) {
 						PlayerPrefs.SetInt(ScoreId, BattlePlayerScript.player.BattleTurnCount);
 					}
 					

@@ -28,8 +28,8 @@ public class EndingEffect : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// 海中プレイヤーアニメーション
-		iTween.MoveAdd (gameObject, iTween.Hash (
+		// 海中プレイヤーアニメーション（ループするので一度だけ）
+		if (GetComponent<iTween>() == null) iTween.MoveAdd (gameObject, iTween.Hash (
 			"x", 2,
 			"y", 5,
 			"easeType", "linear",

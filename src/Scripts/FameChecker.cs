@@ -14,7 +14,7 @@ public class FameChecker : SingletonMonoBehaviour<FameChecker> {
 	private Boolean isFame41;	// アイテムを一度も使わない
 	private Boolean isFame50;	// 100ターン以内
 	private Boolean isFame51;	// スキルを一度も使わない
-	private Boolean isFame52;	// 隊列を一度も変更しない => 使わないでクリア。ビギナーのゲージ表示で良し
+	private Boolean isFame52;	// 隊列を一度も変更しない => 使わないでクリア（アイテムを一度も使わない）。ビギナーのゲージ表示で良し
 
 	// 称号条件の達成状況を表示するためのText
 	private Text txt_cond00;
@@ -78,6 +78,9 @@ public class FameChecker : SingletonMonoBehaviour<FameChecker> {
 
 	public Boolean isFameTier4()
 	{
+		if (UserData.MinTurn <= 200) {
+			isFame40 = true;
+		}
 		if (UserData.ClearWithoutItem) {
 			isFame41 = true;
 		}
@@ -86,10 +89,16 @@ public class FameChecker : SingletonMonoBehaviour<FameChecker> {
 
 	public Boolean isFameTier5()
 	{
+		if (UserData.MinTurn <= 100) {
+			isFame50 = true;
+		}
 		if (UserData.ClearWithoutSkill) {
+			isFame51 = true;
+		}
+		if (UserData.ClearWithoutItem) {
 			isFame52 = true;
 		}
-		return isFame52;
+		return isFame51;
 	}
 
 	// 称号獲得画面の一番上のタイトルの表示

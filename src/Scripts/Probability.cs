@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /*
@@ -22,9 +23,9 @@ public static class Probability {
 	public static bool DetectFromPercent(float percent)
 	{
 		int length = 0;
-		if (percent.ToString().IndexOf(".") > 0)
+		if (percent.ToString("0.#######", CultureInfo.InvariantCulture).IndexOf(".") > 0)
 		{
-			string[] str = percent.ToString().Split('.');
+			string[] str = percent.ToString("0.#######", CultureInfo.InvariantCulture).Split('.');
 			length = str[1].Length;
 		}
 		int level = (int) Mathf.Pow(10, length);

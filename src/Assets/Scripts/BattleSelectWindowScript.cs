@@ -26,7 +26,7 @@ public class BattleSelectWindowScript : MonoBehaviour {
 
 	private int selectIndex;
 	private bsSprite selectSprite = new bsSprite();
-	private bsFontSprite[] menuText = new bsFontSprite[3];
+	private bsFontSprite[] menuText = new bsFontSprite[4];
 
 	public int SelectIndex{
 		get{ return selectIndex; }

@@ -16,7 +16,7 @@ public static class UserData {
 	}
 
 	public static void SaveUpdate(){
-		saveData.SaveUpdate ();
+		SaveData.SaveUpdate ();
 	}
 
 	/// <summary>
@@ -25,7 +25,7 @@ public static class UserData {
 	/// <value>The user name.</value>
 	public static string UserName{
 		get{ return SaveData.LoadString("UserName"); }
-		set{ saveData.SaveString("UserName",value); }
+		set{ SaveData.SaveString("UserName",value); }
 	}
 
 	/// <summary>
@@ -34,7 +34,7 @@ public static class UserData {
 	/// <value><c>true</c> if sound; otherwise, <c>false</c>.</value>
 	public static bool Sound{
 		get{ return SaveData.LoadBool("Sound"); }
-		set{ saveData.SaveBool("Sound",value); }
+		set{ SaveData.SaveBool("Sound",value); }
 	}
 
 	/// <summary>
@@ -43,23 +43,23 @@ public static class UserData {
 	/// <value><c>true</c> if defeat maou; otherwise, <c>false</c>.</value>
 	public static bool DefeatMaou{
 		get{ return SaveData.LoadBool("DefeatMaou"); }
-		set{ saveData.SaveBool("DefeatMaou",value); }
+		set{ SaveData.SaveBool("DefeatMaou",value); }
 	}
 
 	public static bool DefeatWisp{
 		get{ return SaveData.LoadBool("DefeatWisp"); }
-		set{ saveData.SaveBool("DefeatWisp",value); }
+		set{ SaveData.SaveBool("DefeatWisp",value); }
 	}
 
 
 	public static bool ClearWithoutItem{
 		get{ return SaveData.LoadBool("ClearWithoutItem"); }
-		set{ saveData.SaveBool("ClearWithoutItem",value); }
+		set{ SaveData.SaveBool("ClearWithoutItem",value); }
 	}
 
 	public static bool ClearWithoutSkill{
 		get{ return SaveData.LoadBool("ClearWithoutSkill"); }
-		set{ saveData.SaveBool("ClearWithoutSkill",value); }
+		set{ SaveData.SaveBool("ClearWithoutSkill",value); }
 	}	
 
 	/// <summary>
@@ -68,7 +68,7 @@ public static class UserData {
 	/// <value>The max floor.</value>
 	public static int MaxFloor{
 		get{ return SaveData.LoadInt("MaxFloor"); }
-		set{ saveData.SaveInt("MaxFloor",value); }
+		set{ SaveData.SaveInt("MaxFloor",value); }
 	}
 
 
@@ -86,7 +86,7 @@ public static class UserData {
 			if(value > 999999){
 				value = 999999;
 			}
-			saveData.SaveInt("CoinCount",value); 
+			SaveData.SaveInt("CoinCount",value); 
 		}
 	}
 	/// <summary>
@@ -95,7 +95,7 @@ public static class UserData {
 	/// <value>The play count.</value>
 	public static int PlayCount{
 		get{ return SaveData.LoadInt("PlayCount"); }
-		set{ saveData.SaveInt("PlayCount",value); }
+		set{ SaveData.SaveInt("PlayCount",value); }
 	}
 	/// <summary>
 	/// 転職回数.
@@ -103,7 +103,7 @@ public static class UserData {
 	/// <value>The job change count.</value>
 	public static int JobChangeCount{
 		get{ return SaveData.LoadInt("JobChangeCount"); }
-		set{ saveData.SaveInt("JobChangeCount",value); }
+		set{ SaveData.SaveInt("JobChangeCount",value); }
 	}
 	/// <summary>
 	/// アイテム個数、所持している数
@@ -120,54 +120,54 @@ public static class UserData {
 		if(val > 99){
 			val = 99;
 		}
-		saveData.SaveInt ("Job" + jobID.ToString() + "ItemCount",val); 
+		SaveData.SaveInt ("Job" + jobID.ToString() + "ItemCount",val); 
 	}
 
 	public static int Job2ItemCount{
 		get{ return SaveData.LoadInt("Job2ItemCount"); }
-		set{ saveData.SaveInt("Job2ItemCount",value); }
+		set{ SaveData.SaveInt("Job2ItemCount",value); }
 	}
 	public static int Job3ItemCount{
 		get{ return SaveData.LoadInt("Job3ItemCount"); }
-		set{ saveData.SaveInt("Job3ItemCount",value); }
+		set{ SaveData.SaveInt("Job3ItemCount",value); }
 	}
 	public static int Job4ItemCount{
 		get{ return SaveData.LoadInt("Job4ItemCount"); }
-		set{ saveData.SaveInt("Job4ItemCount",value); }
+		set{ SaveData.SaveInt("Job4ItemCount",value); }
 	}
 	public static int Job5ItemCount{
 		get{ return SaveData.LoadInt("Job5ItemCount"); }
-		set{ saveData.SaveInt("Job5ItemCount",value); }
+		set{ SaveData.SaveInt("Job5ItemCount",value); }
 	}
 
 	public static int Job6ItemCount{
 		get{ return SaveData.LoadInt("Job6ItemCount"); }
-		set{ saveData.SaveInt("Job6ItemCount",value); }
+		set{ SaveData.SaveInt("Job6ItemCount",value); }
 	}
 	public static int Job7ItemCount{
 		get{ return SaveData.LoadInt("Job7ItemCount"); }
-		set{ saveData.SaveInt("Job7ItemCount",value); }
+		set{ SaveData.SaveInt("Job7ItemCount",value); }
 	}
 	public static int Job8ItemCount{
 		get{ return SaveData.LoadInt("Job8ItemCount"); }
-		set{ saveData.SaveInt("Job8ItemCount",value); }
+		set{ SaveData.SaveInt("Job8ItemCount",value); }
 	}
 
 	public static int ClearCount{
 		get{ return SaveData.LoadInt("ClearCount"); }
-		set{ saveData.SaveInt("ClearCount",value); }
+		set{ SaveData.SaveInt("ClearCount",value); }
 	}
 	public static int MinTurn{
 		get{ return SaveData.LoadInt("MinTurn"); }
-		set{ saveData.SaveInt("MinTurn",value); }
+		set{ SaveData.SaveInt("MinTurn",value); }
 	}
 	public static int EnemyKillCount{
 		get{ return SaveData.LoadInt("EnemyKillCount"); }
-		set{ saveData.SaveInt("EnemyKillCount",value); }
+		set{ SaveData.SaveInt("EnemyKillCount",value); }
 	}
 	public static int SurvivalTurn{
 		get{ return SaveData.LoadInt("SurvivalTurn"); }
-		set{ saveData.SaveInt("SurvivalTurn",value); }
+		set{ SaveData.SaveInt("SurvivalTurn",value); }
 	}
 	public static int KeyType{
 		get{ return SaveData.LoadInt("KeyType"); }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 public class bsScriptReader {
 	bsFileReader file;
@@ -96,7 +97,8 @@ public class bsScriptReader {
 				return FlagList[a].data;
 			}
 		}
-		return 0;
+		SetFlag( name, data );
+		return data;
 	}	
 	//フラグ取得
 	public int GetFlag( string name ) {
@@ -178,11 +180,11 @@ public class bsScriptReader {
 		int pos = -1;	//文字列先頭の調査
 
 		//;カンマ、AddBreakマッチング処理
-		if( text[text.Length-1] == ';' ) {
+		if( text.Length > 0 && text[text.Length-1] == ';' ) {
 			IsArgumentFlag = false;
 			text = text.Replace( ";", string.Empty );
 		}
-		if( text[text.Length-1] == ',' ) {
+		if( text.Length > 0 && text[text.Length-1] == ',' ) {
 			text = text.Replace( ",", string.Empty );	//次の引数があるフラグ
 		}
 
@@ -204,22 +206,22 @@ public class bsScriptReader {
 		//例外判定(文字列)
 		text = text.Replace("\"",string.Empty);
 
-		//Define置き換え
-		foreach ( DefineData item in DefineList) {
+		//Define置き換え（長い名前から：短い名前が長い名前の中で置き換わらないように）
+		foreach ( DefineData item in DefineList.OrderByDescending( d => d.name.Length )) {
 			text = text.Replace( item.name , item.data );
 		}
 		///フラグ置き換え
-		foreach( FlagData item in FlagList ) {
+		foreach( FlagData item in FlagList.OrderByDescending( f => f.FlagName.Length ) ) {
 			text = text.Replace( "*" + item.FlagName , string.Empty + item.data );
 		}
 
 		///グローバル変数置き換え
-		foreach( VariableData item in GlobalVariavleList ) {
+		foreach( VariableData item in GlobalVariavleList.OrderByDescending( v => v.name.Length ) ) {
 			text = text.Replace( item.name, string.Empty + item.data );
 		}
 
 		///ローカル変数置き換え
-		foreach (VariableData item in VariavleList) {
+		foreach (VariableData item in VariavleList.OrderByDescending( v => v.name.Length )) {
 			text = text.Replace( item.name , string.Empty + item.data );
 		}
 

@@ -449,7 +449,7 @@ public static class BattleMap
 		int nextX = 0;
 		int nextY = 0;
 		
-		if(area != 11 && nextX != 0 && nextY != 0 ){
+		if(area != 11){
 			int rnd = Random.Range(0, 4);
 			nextX = file.ReadListInt("next" + rnd + "_x");
 			nextY = file.ReadListInt("next" + rnd + "_y");
@@ -540,7 +540,7 @@ public static class BattleMap
 						int boss1_x = file.ReadListInt("mox" + i + "_" + 3);
 						int boss1_y = file.ReadListInt("moy" + i + "_" + 3);
 
-						BattleEnemyScript.CreateEnemy( boss1_x, boss1_y, 40, 7, true ); /* Boss 1 */
+						BattleEnemyScript.CreateEnemy( boss1_x, boss1_y, 40, 2, true ); /* Boss 1 */
 					}
 					
 					if(checkBoss2()){

@@ -771,6 +771,7 @@ public class CampControl : MonoBehaviour
                 setMainWindow(true);
                 txt_main.text = ConstUtil.ItemName[iSelectIndex] + "を購入した。";
             }
+            isOpenShop = false;
 
         }
         if (isOpenGold)

@@ -148,7 +148,7 @@ public class BattlePlayerScript : BattleCharacterScript
             if (lv >= getMaxLv())
             {
                 lv = getMaxLv();
-                (GameObject.Find("PlayerExp") as GameObject).SetActive(false);
+                GameObject.Find("PlayerExp").SetActive(false);
             }
             lvText.text = lv.ToString();
             lvTextTop.text = lv.ToString();
@@ -2303,7 +2303,7 @@ public class BattlePlayerScript : BattleCharacterScript
         lvText.TextMeshData.anchor = TextAnchor.LowerLeft;
         lvText.CreateShadowFontSprite(new Vector2(2,2));
 
-        (bsWindow.FindGuiObject("PlayerStatus/PlayerNameText")as GameObject).GetComponent<bsFontSpriteScript>().text = PlayerName;
+        bsWindow.FindGuiObject("PlayerStatus/PlayerNameText").GetComponent<bsFontSpriteScript>().text = PlayerName;
 
         int job = PlayerPrefs.GetInt("JOB", 1);
         sprite.SetTexture(bsGame.GetTextureSetting("DotTexture", "player" + job));
@@ -2328,16 +2328,13 @@ public class BattlePlayerScript : BattleCharacterScript
 
 
         // HP・SPゲージの初期化
-        int val = hpMax;
-        hpGauge.GaugeValueMax = val;
-        val = hpMax;
-        hpGauge.GaugeValue = val;
-        Hp = val;
+        hpGauge.GaugeValueMax = hpMax;
+        hpGauge.GaugeValue = hpMax;
+        Hp = hpMax;
 
         spGauge.GaugeValueMax = spMax;
-        val = spMax;
-        spGauge.GaugeValue = val;
-        Sp = val;
+        spGauge.GaugeValue = spMax;
+        Sp = spMax;
 
         Lv = 1;
         Exp = 0;

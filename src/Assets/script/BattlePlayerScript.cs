@@ -851,10 +851,10 @@ public class BattlePlayerScript : BattleCharacterScript
 
 		// アイテム所持状況
 		if(BattleMainScript.battleSave.itemsList == null){
-			BattleMainScript.battleSave.itemsList = new int[13];
+			BattleMainScript.battleSave.itemsList = new int[BattleItemData.ITEMDATA_MAX];
 		}
 
-		for(int i = 0; i < 13; i++){
+		for(int i = 0; i < BattleItemData.ITEMDATA_MAX; i++){
 			BattleMainScript.battleSave.itemsList[i] = UserItemData.GetItemCount(i);
 		}
 		BattleMainScript.battleSave.specialEnemmyList = BattleEnemyScript.SpecialEnemyList;
@@ -1788,8 +1788,8 @@ public class BattlePlayerScript : BattleCharacterScript
                     break;
             }
 
-            int fireX = fireSprite.x / 80;
-            int fireY = fireSprite.y / 80;
+            int fireX = fireSprite.x / BattleMap.MAPCIP_SIZE;
+            int fireY = fireSprite.y / BattleMap.MAPCIP_SIZE;
 
             if(BattleMap.GetMapHitFlag(fireX, fireY)) {
                 fireSprite.ActiveObject = false;
@@ -2493,7 +2493,7 @@ public class BattlePlayerScript : BattleCharacterScript
             poisonStatus.gameObject.SetActive (poison);
 		} else {
             UserItemData.InitItemCount();
-            for (int i = 0; i < 13; i++) {
+            for (int i = 0; i < BattleItemData.ITEMDATA_MAX; i++) {
                 if (BattleMainScript.battleSave.itemsList[i] != 0) {
                     UserItemData.AddItemCount (i, BattleMainScript.battleSave.itemsList[i]);
                 }

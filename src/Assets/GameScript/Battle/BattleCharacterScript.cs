@@ -22,7 +22,7 @@ public class BattleCharacterScript : MonoBehaviour
 	int frameCount;
 	int mapX, mapY;
 	int moveToMapX, moveToMapY;
-	int moveLastMaxX, moveLastMaxY;
+	int moveLastMapX, moveLastMapY;
 	int moveFrame;
 	bool moveFlag;
 	CharacterWay way = CharacterWay.Down;
@@ -33,8 +33,8 @@ public class BattleCharacterScript : MonoBehaviour
 	public int MapY { get { return mapY; } }
 	public int MoveToMapX { get { return moveToMapX; } }
 	public int MoveToMapY { get { return moveToMapY; } }
-	public int MoveLastMaxX { get { return moveLastMaxX; } }
-	public int MoveLastMaxY { get { return moveLastMaxY; } }
+	public int MoveLastMaxX { get { return moveLastMapX; } }
+	public int MoveLastMaxY { get { return moveLastMapY; } }
 	public bool isMove { get { return moveFlag; } }
 	public CharacterWay Way {
 		get { return way; }
@@ -66,8 +66,8 @@ public class BattleCharacterScript : MonoBehaviour
 	}
 
 	public void SetPosition( int x, int y ) {
-		mapX = moveToMapX = moveLastMaxX = x;
-		mapY = moveToMapY = moveLastMaxY = y;
+		mapX = moveToMapX = moveLastMapX = x;
+		mapY = moveToMapY = moveLastMapY = y;
 		moveFlag = false;
 		transform.position = TilePosition( x, y );
 	}
@@ -83,8 +83,8 @@ public class BattleCharacterScript : MonoBehaviour
 		int y = mapY + dy[index];
 		if( x < 0 || y < 0 || x >= BattleMap.MapWidth || y >= BattleMap.MapHeight ) return false;
 		if( BattleMap.GetMapHitFlag( x, y ) ) return false;
-		moveLastMaxX = mapX;
-		moveLastMaxY = mapY;
+		moveLastMapX = mapX;
+		moveLastMapY = mapY;
 		moveToMapX = x;
 		moveToMapY = y;
 		moveFrame = 0;
@@ -115,7 +115,7 @@ public class BattleCharacterScript : MonoBehaviour
 		frameCount++;
 		if( moveFlag ) {
 			moveFrame++;
-			transform.position = Vector3.Lerp( TilePosition( moveLastMaxX, moveLastMaxY ), TilePosition( moveToMapX, moveToMapY ), (float)moveFrame / MOVE_FRAME );
+			transform.position = Vector3.Lerp( TilePosition( moveLastMapX, moveLastMapY ), TilePosition( moveToMapX, moveToMapY ), (float)moveFrame / MOVE_FRAME );
 			if( moveFrame >= MOVE_FRAME ) {
 				mapX = moveToMapX;
 				mapY = moveToMapY;

@@ -151,9 +151,9 @@ public class BattleEnemyScript : BattleCharacterScript
 		
 		enemySc.bossMoveFlag = moved;//ボスは最初移動できない
 		
-		bsAnimationScript emg = BattleMainScript.Anime.CreateAnimetion(BattleMap.MapObject.gameObject, bsGame.GetTextureSetting("DotTexture", "EnemySummon"), enemySc.CharacterObject.position + new Vector3(0, 0, 1), new Vector2(80, 80), false);
-		emg.TexturePivot = new Vector2(0.5f, 1);
-		emg.SortingOrder = enemySc.sprite.SortingOrder;
+		bsAnimationScript summonAnime = BattleMainScript.Anime.CreateAnimetion(BattleMap.MapObject.gameObject, bsGame.GetTextureSetting("DotTexture", "EnemySummon"), enemySc.CharacterObject.position + new Vector3(0, 0, 1), new Vector2(80, 80), false);
+		summonAnime.TexturePivot = new Vector2(0.5f, 1);
+		summonAnime.SortingOrder = enemySc.sprite.SortingOrder;
 		
 		return enemySc;
 	}
@@ -512,14 +512,14 @@ public class BattleEnemyScript : BattleCharacterScript
 		if(rootID[MapY, MapX] == 0) {
 			int attackID = -1;
 			BattleEnemyScript enemy = null;
-			int eLv = 9999;
+			int minLv = 9999;
 			for(int i = 0; i < 4; i++) {
 				enemy = BattleMap.GetEnemy(MapX + dx[i], MapY + dy[i]);
 				if(enemy == null) {
 					continue;
 				}
-				if(eLv > enemy.Lv) {
-					eLv = enemy.lv;
+				if(minLv > enemy.Lv) {
+					minLv = enemy.lv;
 					attackID = i;
 				}
 			}

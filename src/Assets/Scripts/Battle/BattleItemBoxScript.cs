@@ -69,15 +69,13 @@ public class BattleItemBoxScript : BattleCharacterScript
 		
         boxSc.SetPosition(x, y);
 
-		Dictionary<int,int> data;
-        Dictionary<int,int> _data = new Dictionary<int, int>()
+        Dictionary<int,int> data = new Dictionary<int, int>()
         {
             { 0, 40 },          //  オーディーン
             { 1, 40 },          //  ファーブニル
             { 2, 10 },           //  シバ
             { 3, 10 },          //  時限爆弾
         };
-		data = _data;
 		
 		int rand = bsRandom.GetRand() % 100;
 		if(rand < BattleItemData.GetFloorTrap){
@@ -90,14 +88,14 @@ public class BattleItemBoxScript : BattleCharacterScript
 			if(rand2 < BattleItemData.GetTrap) {
 				boxSc.trapFlag = true;
 				boxSc.boxType = (int)BattleItemType.greenBox;
-				boxSc.itemID = (int)Probability.DetermineFromDict(data);
+				boxSc.itemID = Probability.DetermineFromDict(data);
 				
 				
 				if(isLastBox) {
 					boxSc.boxType = (int)BattleItemType.blueBox;
 				} else {
 					boxSc.boxType = (int)BattleItemType.greenBox;
-					boxSc.itemID = (int)Probability.DetermineFromDict(data);
+					boxSc.itemID = Probability.DetermineFromDict(data);
 				}
 				
 				

@@ -118,11 +118,11 @@ public class BattleGameOverScript : MonoBehaviour
 			switch(SelectIndex) {
 				case 0://キャンプへ
 					SingletonMonoBehaviour<AdMob>.Instance.showInterstitial();
-					StartCoroutine((SceneFadeToCamp()));
+					StartCoroutine(SceneFadeToCamp());
 					break;
 				case 1://タイトルへ
 					SingletonMonoBehaviour<AdMob>.Instance.showInterstitial();
-					StartCoroutine((SceneFadeToTitle()));
+					StartCoroutine(SceneFadeToTitle());
 					break;
 				case 2:
 	                openReviewPage();
@@ -195,14 +195,14 @@ public class BattleGameOverScript : MonoBehaviour
                 break;
             case ShowResult.Skipped:
                 Debug.Log( "The ad was skipped before reaching the end." );
-                StartCoroutine( (SceneFadeToCamp()) );
+                StartCoroutine( SceneFadeToCamp() );
                 break;
             case ShowResult.Failed:
                 Debug.LogError( "The ad failed to be shown." );
                 doContinue();
                 break;
             default:
-                StartCoroutine( (SceneFadeToCamp()) );
+                StartCoroutine( SceneFadeToCamp() );
                 break;
         }
     }
@@ -228,7 +228,7 @@ public class BattleGameOverScript : MonoBehaviour
         if( reviewCheck == 0 )
         {
             PlayerPrefs.SetInt("USER_REVIEWED", 1);
-            UserData.CoinCount += (30);
+            UserData.CoinCount += 30;
         }
         
     }

@@ -53,7 +53,7 @@ public static class BattleItemData
 			fileRead = new bsFileReader();
 			data[i] = new ItemData();//デフォルト値用に別にデータ作成
 			
-			if(!fileRead.LoadFile("Battle/ItemData/item" + (i))) {
+			if(!fileRead.LoadFile("Battle/ItemData/item" + i)) {
 				continue;
 			}
 			

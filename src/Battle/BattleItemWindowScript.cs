@@ -20,15 +20,15 @@ public class BattleItemWindowScript : MonoBehaviour {
 	private static itemOrSkill iors = itemOrSkill.Item;
 	private static int selectIndex = 0;
 	private static List<int> itemList = new List<int>();
-	private static int SKILL_NUM = 7;
+	private static int SKILL_NUM = BattleSkillData.SKILLDATA_MAX;
 	private static bsSprite selectSprite = new bsSprite();
 	private static int copyAutoText = 0;
 	private static itemOrSkill ItemOrSkill {
 		get { return iors; }
 		set { 
 			iors = value;
-			float x = ((int) iors == (int) itemOrSkill.Item ? 30 : 350);
-			float y = ((int) iors == (int) itemOrSkill.Item ? 0 : 40);
+			float x = (iors == itemOrSkill.Item ? 30 : 350);
+			float y = (iors == itemOrSkill.Item ? 0 : 40);
 			selectSprite.xy = new Vector2(x, 100 + y + SelectIndex*40);
 			SelectIndex = SelectIndex;
 		}
@@ -74,8 +74,8 @@ public class BattleItemWindowScript : MonoBehaviour {
 			}
 			
 			//--- カーソル ---
-			float x = ((int) iors == (int) itemOrSkill.Item ? 30 : 350);
-			float y = ((int) iors == (int) itemOrSkill.Item ? -35 : 0+5);
+			float x = (iors == itemOrSkill.Item ? 30 : 350);
+			float y = (iors == itemOrSkill.Item ? -35 : 0+5);
 			selectSprite.xy = new Vector2(x, 100 + y + selectIndex*40);
 		}
 
@@ -109,7 +109,7 @@ public class BattleItemWindowScript : MonoBehaviour {
 		
 	private static void UpdateItemList() {
 		itemList.Clear();
-		for(int i=0; i<13; i++) {
+		for(int i=0; i<ConstUtil.ITEM_TYPE_MAX; i++) {
 			for(int j=0; j<UserItemData.GetItemCount(i); j++) {
 				itemList.Add(i);
 			}
@@ -155,7 +155,7 @@ public class BattleItemWindowScript : MonoBehaviour {
 			SKILL_NUM = 6;
 		}
 		else {
-			SKILL_NUM = 7;
+			SKILL_NUM = BattleSkillData.SKILLDATA_MAX;
 		}
 		
 		for(int i=0; i<10; i++) {

@@ -12,7 +12,7 @@ public static class BattleSkillData
 		}
 	}
 
-	private static SkillData[] data = new SkillData[7];
+	private static SkillData[] data = new SkillData[SKILLDATA_MAX];
 
 	public static string GetName(int id){
 		return data [id].name;

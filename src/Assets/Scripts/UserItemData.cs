@@ -29,7 +29,7 @@ public static class UserItemData {
 	}
 
 	public static void InitItemCount(){
-		for(int i=0;i<13;i++){
+		for(int i=0;i<ConstUtil.ITEM_TYPE_MAX;i++){
 			ItemSaveData.DeleteData("Item"+i+"_Count");
 		}
 	}
@@ -40,7 +40,7 @@ public static class UserItemData {
 	/// <returns>The item count.</returns>
 	public static int GetItemCount(){
 		int count = 0;
-		for(int i=0;i<13;i++){
+		for(int i=0;i<ConstUtil.ITEM_TYPE_MAX;i++){
 			count += GetItemCount(i);
 		}
 		return count;

@@ -89,7 +89,7 @@ public class BattleMainScript : MonoBehaviour {
 		
 		//難易度
 		int lastDifficulty = PlayerPrefs.GetInt("KEY_GAME_MODE", 0);
-		if(lastDifficulty == 2) {
+		if(lastDifficulty == ConstUtil.GAME_HARD) {
 			BattleMap.isHard = true;
 		}
 		else {
@@ -98,7 +98,7 @@ public class BattleMainScript : MonoBehaviour {
 		
 		//サイレン
 		int mode = PlayerPrefs.GetInt("KEY_GAME_MODE", 0);
-		if(mode == 1) {
+		if(mode == ConstUtil.GAME_MUGEN) {
 			BattleMap.isSiren = true;
 		}
 		else {

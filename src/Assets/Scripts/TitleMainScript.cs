@@ -60,9 +60,9 @@ public class TitleMainScript : MonoBehaviour {
 		sound.GetSound ("Bgm").Play ();
 
 		if (PlayerPrefs.GetInt (ConstUtil.KEY_NORMAL_CLEAR) == 0) {
-			GameObject GO = Difficulty [3];
-			GO.GetComponent<TextMesh>().color = Color.gray;
-			GO.GetComponent<BoxCollider2D>().enabled = false;
+			GameObject hardButton = Difficulty [3];
+			hardButton.GetComponent<TextMesh>().color = Color.gray;
+			hardButton.GetComponent<BoxCollider2D>().enabled = false;
 		}
 		selectIconPosition = Vector3.zero;
 		for (int i = 0; i < 4; i++)

@@ -952,7 +952,7 @@ public class CampControl : MonoBehaviour
 
     public void btn_cave()
     {
-        PlayerPrefs.SetInt(ConstUtil.KEY_GAME_MODE, PlayerPrefs.GetInt("difficulty") == 2 ? 2 : 0);
+        PlayerPrefs.SetInt(ConstUtil.KEY_GAME_MODE, PlayerPrefs.GetInt("difficulty") == 2 ? ConstUtil.GAME_HARD : ConstUtil.GAME_NORMAL);
         BgmManager.Instance.StopImmediately();
         FadeManager.Instance.LoadLevel("Scene_Battle", 0.70f);
     }
@@ -963,7 +963,7 @@ public class CampControl : MonoBehaviour
 
         if (SingletonMonoBehaviour<FameChecker>.Instance.isFameTier1())
         {
-            PlayerPrefs.SetInt("KEY_GAME_MODE", 1);
+            PlayerPrefs.SetInt("KEY_GAME_MODE", ConstUtil.GAME_MUGEN);
             BgmManager.Instance.StopImmediately();
             FadeManager.Instance.LoadLevel("Scene_Battle", 0.70f);
         }

@@ -76,9 +76,9 @@ public class bsScriptReader {
 
 
 	void SetFlag() {
-		string text = LoadArgument();
+		string op = LoadArgument();
 		string flag = LastLoadComand.Replace("*",string.Empty);
-		switch (text) {
+		switch (op) {
 			//加算
 			case "+": SetFlag( flag, GetFlag( flag ) + LoadArgumentInt() ); break;
 			//代入
@@ -116,10 +116,10 @@ public class bsScriptReader {
 				return true;
 			}
 		}
-		FlagData wk_data = new FlagData();
-		wk_data.FlagName = name;
-		wk_data.data = data;
-		FlagList.Add( wk_data );
+		FlagData flag = new FlagData();
+		flag.FlagName = name;
+		flag.data = data;
+		FlagList.Add( flag );
 		return false;
 	}
 
@@ -133,10 +133,10 @@ public class bsScriptReader {
 				return true;
 			}
 		}
-		DefineData wk_data = new DefineData();
-		wk_data.name = name;
-		wk_data.data = data;
-		DefineList.Add( wk_data );
+		DefineData define = new DefineData();
+		define.name = name;
+		define.data = data;
+		DefineList.Add( define );
 		return false;
 	}
 	//定数取得
@@ -229,30 +229,30 @@ public class bsScriptReader {
 			while (true) {
 				string props = string.Empty;
 				string index = string.Empty;
-				int st = 0;
-				int si = 0;
-				int ei = 0;
+				int state = 0;
+				int end = 0;
+				int start = 0;
 				for (int i = 0; i < text.Length; ++i) {
-					switch (st) {
+					switch (state) {
 						case 0:
 							if (i < text.Length - 2) {
 								if (text[i] == '&' && text[i+1] == '(') {
-									ei = i;
-									st = 1;
+									start = i;
+									state = 1;
 								}
 							}
 							break;
 						case 1:
 							if (text[i] == '.') {
-								st = 2;
+								state = 2;
 								break;
 							}
 							props += text[i];
 							break;
 						case 2:
 							if (text[i] == ')') {
-								si = i + 1;
-								st = 3;
+								end = i + 1;
+								state = 3;
 								break;
 							}
 							index += text[i];
@@ -265,7 +265,7 @@ public class bsScriptReader {
 					}
 				}
 				if (string.Empty != props && string.Empty != index) {
-					text = text.Substring(0, ei) + GetData(props, int.Parse(index)) + text.Substring(si);
+					text = text.Substring(0, start) + GetData(props, int.Parse(index)) + text.Substring(end);
 				} else {
 					break;
 				}
@@ -376,10 +376,10 @@ public class bsScriptReader {
 				return;
 			}
 		}
-		VariableData wk = new VariableData();
-		wk.name = name;
-		wk.data = data;
-		VariavleList.Add( wk );
+		VariableData variable = new VariableData();
+		variable.name = name;
+		variable.data = data;
+		VariavleList.Add( variable );
 	}
 	public void SetGlobalVariable( string name , string data ) {
 		for (int i = 0; i < GlobalVariavleList.Count; i++) {
@@ -388,10 +388,10 @@ public class bsScriptReader {
 				return;
 			}
 		}
-		VariableData wk = new VariableData();
-		wk.name = name;
-		wk.data = data;
-		GlobalVariavleList.Add( wk );
+		VariableData variable = new VariableData();
+		variable.name = name;
+		variable.data = data;
+		GlobalVariavleList.Add( variable );
 	}
 	public string GetGlobalVariable( string name ) {
 		for (int i = 0; i < GlobalVariavleList.Count; i++) {
@@ -464,8 +464,8 @@ public class bsScriptReader {
 			case "SetFlag": SetFlag( LoadArgument() , LoadArgumentInt() ); break;
 			case "AddFlag": AddFlag( LoadArgument() , LoadArgumentInt() ); break;
 			case "GotoFlag": Goto("GotoFlag_"+LoadArgument() ); break;
-			case "if": string str = LoadArgument();
-				if (bsText.Checkif(LoadArgument())) GotoFront(str);
+			case "if": string label = LoadArgument();
+				if (bsText.Checkif(LoadArgument())) GotoFront(label);
 				break;
 			case "SetFunction" : FunctionName.Add ( LoadArgument() ); break;
 			case "SetFps": break;

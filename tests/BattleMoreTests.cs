@@ -8,7 +8,7 @@ public class BattleMoreTests : BattleTest
 	static GameObject Menu(string path) { return bsWindow.FindGuiObject("SelectWindow/Window/" + path); }
 
 	[Fact]
-	public void J22_MenuShowsRecordsReviewsAndSwitchesKeys()
+	public void MenuShowsRecordsReviewsAndSwitchesKeys()
 	{
 		PlayerPrefs.SetInt("JOB", 3);
 		StartBattle();
@@ -57,7 +57,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J23_GameOverKeepsRecordsAndGoesToCastle()
+	public void GameOverKeepsRecordsAndGoesToCastle()
 	{
 		StartBattle();
 		Player.EnemyKillCount = 9;
@@ -78,7 +78,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J23_GameOverNeverLowersRecords()
+	public void GameOverNeverLowersRecords()
 	{
 		UserData.EnemyKillCount = 50;
 		UserData.SurvivalTurn = 100;
@@ -90,7 +90,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J23_GameOverToTitle()
+	public void GameOverToTitle()
 	{
 		StartBattle();
 		Die();
@@ -103,7 +103,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J23_ContinueThenDyingAgainGoesToCamp()
+	public void ContinueThenDyingAgainGoesToCamp()
 	{
 		StartBattle();
 		Step(BattleKeyType.Up);
@@ -128,7 +128,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J24_SavedBattleResumes()
+	public void SavedBattleResumes()
 	{
 		StartBattle();
 		Player.Poison = true;
@@ -158,7 +158,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J24_SaveOfADeadPlayerGoesToCamp()
+	public void SaveOfADeadPlayerGoesToCamp()
 	{
 		StartBattle();
 		Die();
@@ -177,7 +177,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J24_SirenResumeBringsTheSirensBack()
+	public void SirenResumeBringsTheSirensBack()
 	{
 		PlayerPrefs.SetInt("KEY_GAME_MODE", 1);
 		StartBattle();
@@ -191,7 +191,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J25_SirenDungeon()
+	public void SirenDungeon()
 	{
 		PlayerPrefs.SetInt("KEY_GAME_MODE", 1);
 		StartBattle();
@@ -219,7 +219,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J25_SirenDeathRecordsTurnsAndReturnsToCamp()
+	public void SirenDeathRecordsTurnsAndReturnsToCamp()
 	{
 		PlayerPrefs.SetInt("KEY_GAME_MODE", 1);
 		StartBattle();
@@ -232,7 +232,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J26_HardHasMoreTrapsWispsAndTheTrueRuler()
+	public void HardHasMoreTrapsWispsAndTheTrueRuler()
 	{
 		PlayerPrefs.SetInt("KEY_GAME_MODE", 2);
 		StartBattle();
@@ -252,7 +252,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J27_LightFollowsTheWidthAndSoundKeysMute()
+	public void LightFollowsTheWidthAndSoundKeysMute()
 	{
 		StartBattle();
 		bsSpriteScript light = GameObject.Find("Light").GetComponent<bsSpriteScript>();
@@ -284,7 +284,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J27_MessageSlidesOutAndBattleReloads()
+	public void MessageSlidesOutAndBattleReloads()
 	{
 		StartBattle();
 		BattleMessageScript.CreateMessage("ボーナス！");
@@ -308,7 +308,7 @@ public class BattleMoreTests : BattleTest
 	}
 
 	[Fact]
-	public void J27_SavedMuteAndKeyLayoutCarryIntoTheBattle()
+	public void SavedMuteAndKeyLayoutCarryIntoTheBattle()
 	{
 		UserData.Sound = true;
 		UserData.KeyType = 1;

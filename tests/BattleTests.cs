@@ -7,7 +7,7 @@ using Xunit;
 public class BattleTests : BattleTest
 {
 	[Fact]
-	public void J17_BattleStartsOnTheFirstMap()
+	public void BattleStartsOnTheFirstMap()
 	{
 		PlayerPrefs.SetInt("JOB", 2);
 		StartBattle();
@@ -37,7 +37,7 @@ public class BattleTests : BattleTest
 	}
 }
 
-// J18–J21: 戦い、宝箱とワナ、アイテムとスキル、ボスとクリア
+// 戦い、宝箱とワナ、アイテムとスキル、ボスとクリア
 public class BattlePlayTests : BattleTest
 {
 	// 戦士（JOB 2：HP 50、SP 15、次の LV まで LV×6）で始めて、文字は一度に出す
@@ -77,7 +77,7 @@ public class BattlePlayTests : BattleTest
 
 	// 敵のマスへ一歩：ダメージは LV 差で 1 / 5 / 差×10、経験値は敵の LV、戦士の LV アップ、空いたマスに敵、ターン、セーブ
 	[Fact]
-	public void J18_StepIntoEnemiesFightsLevelsUpAndSaves()
+	public void StepIntoEnemiesFightsLevelsUpAndSaves()
 	{
 		Start();
 		Player.Lv = 3;
@@ -105,7 +105,7 @@ public class BattlePlayTests : BattleTest
 
 	// 壁には進めない。レアの敵は LV+5。職業の LV 上限（JOB 1 は 30）で経験値の表示が消え、もう増えない
 	[Fact]
-	public void J18_WallsRareEnemiesAndTheLevelCap()
+	public void WallsRareEnemiesAndTheLevelCap()
 	{
 		Start(1);
 		Step(BattleKeyType.Down);
@@ -130,7 +130,7 @@ public class BattlePlayTests : BattleTest
 
 	// 宝箱のアイテムとダイヤ、毒と目つぶしのワナ。毒は 1 ターン 1、沼は 10
 	[Fact]
-	public void J19_ChestsGiveItemsAndDiamondsTrapsBlindAndPoison()
+	public void ChestsGiveItemsAndDiamondsTrapsBlindAndPoison()
 	{
 		Start();
 		NoBoss();
@@ -163,7 +163,7 @@ public class BattlePlayTests : BattleTest
 
 	// 呪い（LV 1 ではなにもおこらない）、爆発と床のトラップは HP 半分、袋がいっぱい、盗賊（JOB 3）はよける
 	[Fact]
-	public void J19_CurseHalvingTrapsAFullBagAndTheThief()
+	public void CurseHalvingTrapsAFullBagAndTheThief()
 	{
 		Start();
 		NoBoss();
@@ -197,7 +197,7 @@ public class BattlePlayTests : BattleTest
 
 	// B の窓：袋のアイテムと 7 つのスキル（SP が足りないものは灰色）。やくそう、SP 不足、回復の術I、戦士の渾身の一撃
 	[Fact]
-	public void J20_TheWindowUsesAnItemAndTheJobSkill()
+	public void TheWindowUsesAnItemAndTheJobSkill()
 	{
 		Start();
 		Player.HpMax = 200;
@@ -235,7 +235,7 @@ public class BattlePlayTests : BattleTest
 
 	// 剣士（JOB 1）のスキルは 6 つ。ほのおの玉は向きへ飛び、弱い敵を倒して強い敵の LV を下げ、壁で消える。糸で次の階へ
 	[Fact]
-	public void J20_TheFireBallTravelsAndTheThreadLeadsDown()
+	public void TheFireBallTravelsAndTheThreadLeadsDown()
 	{
 		Start(1);
 		NoBoss();
@@ -271,7 +271,7 @@ public class BattlePlayTests : BattleTest
 	// 始めからいるミノタウロスは 2 ターンに 1 マス道なりに寄ってくる。時を止めると動かない。ぶつかると傷を負わせて倒され、
 	// コインとせりふ。倒すと次のボス（サキュバス）が出る
 	[Fact]
-	public void J21_TheBossWalksStopsInTimeHurtsAndIsBeaten()
+	public void TheBossWalksStopsInTimeHurtsAndIsBeaten()
 	{
 		Start();
 		Assert.Contains("ミノタウロスがあらわれた！", Message);
@@ -306,7 +306,7 @@ public class BattlePlayTests : BattleTest
 
 	// 四天王を倒したあとの一歩で魔王。倒すとクリアの記録、ジングルが終わってから画面に触れるとフェードして ending
 	[Fact]
-	public void J21_TheLastBossClearsAndATouchGoesToTheEnding()
+	public void TheLastBossClearsAndATouchGoesToTheEnding()
 	{
 		Start();
 		NoBoss();
@@ -346,7 +346,7 @@ public class BattlePlayTests : BattleTest
 
 	// ボスはターン数でも出る：50 でサキュバス、100 でデーモン、150 で勇者のしかばね。魔王は四天王を倒すまで出ない
 	[Fact]
-	public void J21_BossesComeByTurnCount()
+	public void BossesComeByTurnCount()
 	{
 		Start();
 		NoBoss();
@@ -370,7 +370,7 @@ public class BattlePlayTests : BattleTest
 
 	// ハードのクリア（真の支配者）：KEY_HARD_CLAER 1。前の最短ターンより遅ければ記録はそのまま。アイテムを使えば「使わずにクリア」はなし
 	[Fact]
-	public void J21_AHardClearWithAnItemKeepsTheBetterRecord()
+	public void AHardClearWithAnItemKeepsTheBetterRecord()
 	{
 		PlayerPrefs.SetInt("KEY_GAME_MODE", 2);
 		Start();
@@ -392,7 +392,7 @@ public class BattlePlayTests : BattleTest
 
 	// 僧侶（JOB 6）の聖なる光：まわりの敵を倒して宝箱に変える
 	[Fact]
-	public void J20_ThePriestsLightTurnsTheEnemiesAroundIntoChests()
+	public void ThePriestsLightTurnsTheEnemiesAroundIntoChests()
 	{
 		Start(6);
 		NoBoss();

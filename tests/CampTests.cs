@@ -103,7 +103,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J07_FirstVisitShowsPrologueThenGoButton()
+	public void FirstVisitShowsPrologueThenGoButton()
 	{
 		PlayerPrefs.SetString("USER_NAME", "アル");
 		Arrive(true);
@@ -122,7 +122,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J07_LaterVisitClearsBattleStateAndShowsRecords()
+	public void LaterVisitClearsBattleStateAndShowsRecords()
 	{
 		ES2.Save<BattleSaveData>(new BattleSaveData(), "battleSave");
 		PlayerPrefs.SetInt("IS_CONTINUED", 1);
@@ -144,7 +144,7 @@ public class CampTests : GameTest
 
 	// 称号は下の段を全部満たして初めて上がる
 	[Fact]
-	public void J07_TitleNeedsEveryLowerTier()
+	public void TitleNeedsEveryLowerTier()
 	{
 		Records(0, kills: 99, minTurn: 250);
 		Arrive();
@@ -159,7 +159,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J08_JobChangeNeedsTheJobItem()
+	public void JobChangeNeedsTheJobItem()
 	{
 		Records(10);
 		PlayerPrefs.SetInt("JOB", 1);
@@ -196,7 +196,7 @@ public class CampTests : GameTest
 
 	// ダイヤでの転職は代金を払って絵が変わる。同じ職は払わない。冒険者にはアイテムがいらない
 	[Fact]
-	public void J08_DiamondChangeSameJobAndFreeAdventurer()
+	public void DiamondChangeSameJobAndFreeAdventurer()
 	{
 		Records(150);
 		PlayerPrefs.SetInt("JOB", 1);
@@ -226,7 +226,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J09_MerchantSellsJobItemsForCoins()
+	public void MerchantSellsJobItemsForCoins()
 	{
 		Records(2200);
 		Arrive();
@@ -255,7 +255,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J10_DiamondShopAnswersUnpaidAndLastEntryReturnsToMerchant()
+	public void DiamondShopAnswersUnpaidAndLastEntryReturnsToMerchant()
 	{
 		Records(40);
 		Arrive();
@@ -275,7 +275,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J11_FortuneTellerRewardsThenSaysComeBack()
+	public void FortuneTellerRewardsThenSaysComeBack()
 	{
 		Records(20);
 		Arrive();
@@ -301,7 +301,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J12_PrincessAndSoldierSpeakForTheTitle()
+	public void PrincessAndSoldierSpeakForTheTitle()
 	{
 		Records(0, kills: 100);
 		Arrive();
@@ -313,7 +313,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J13_MedalPanelsMarkMetConditions()
+	public void MedalPanelsMarkMetConditions()
 	{
 		Records(0, kills: 100);
 		UserData.ClearWithoutItem = true;
@@ -345,7 +345,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J14_SoundToggleSwapsImagesAndBgm()
+	public void SoundToggleSwapsImagesAndBgm()
 	{
 		Records(0);
 		UserData.Sound = true;
@@ -365,7 +365,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J15_CaveSetsModeFromTitleChoiceStopsBgmAndFadesToBattle()
+	public void CaveSetsModeFromTitleChoiceStopsBgmAndFadesToBattle()
 	{
 		Records(0);
 		PlayerPrefs.SetInt("difficulty", 2);
@@ -380,7 +380,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J15_SirenDungeonNeedsVeteranRecordThenCaveIsNormalAgain()
+	public void SirenDungeonNeedsVeteranRecordThenCaveIsNormalAgain()
 	{
 		Records(0);
 		Arrive();
@@ -405,7 +405,7 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void J16_BackAndDebugButtons()
+	public void BackAndDebugButtons()
 	{
 		PlayerPrefs.SetString("USER_NAME", "アル");
 		Records(300);

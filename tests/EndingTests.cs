@@ -74,7 +74,7 @@ public class EndingTests : GameTest
 	}
 
 	[Fact]
-	public void J06_OpeningScrollsThenStartGoesToNameSettingOrCamp()
+	public void OpeningScrollsThenStartGoesToNameSettingOrCamp()
 	{
 		LoadScene(ConstUtil.SCENE_OPENING, OpeningScene);
 		Frames(1);
@@ -102,7 +102,7 @@ public class EndingTests : GameTest
 	}
 
 	[Fact]
-	public void J28_EndingShowsTheClearGivesDiamondsFiresAndShares()
+	public void EndingShowsTheClearGivesDiamondsFiresAndShares()
 	{
 		PlayerPrefs.SetString(ConstUtil.USER_NAME, "ゆうしゃ");
 		PlayerPrefs.SetInt(ConstUtil.JOB, 3);
@@ -130,7 +130,7 @@ public class EndingTests : GameTest
 	}
 
 	[Fact]
-	public void J28_ContinuedClearHasNoBonusNoFireworksAndHardClearGoesToStaffRoll()
+	public void ContinuedClearHasNoBonusNoFireworksAndHardClearGoesToStaffRoll()
 	{
 		PlayerPrefs.SetInt(ConstUtil.IS_CONTINUED, 1);
 		PlayerPrefs.SetInt(ConstUtil.KEY_HARD_CLEAR, 1);
@@ -146,7 +146,7 @@ public class EndingTests : GameTest
 	}
 
 	[Fact]
-	public void J29_StaffRollRunsOnItsTimings()
+	public void StaffRollRunsOnItsTimings()
 	{
 		LoadScene(ConstUtil.SCENE_ENDING2, StaffRollScene);
 		Frames(1);
@@ -190,7 +190,7 @@ public class EndingTests : GameTest
 	}
 
 	[Fact]
-	public void J30_HowToPlayPagesAndClosingAsksForBanner()
+	public void HowToPlayPagesAndClosingAsksForBanner()
 	{
 		GameObject canvas = Canvas(false);
 		GameObject[] pages = new GameObject[3];
@@ -224,7 +224,7 @@ public class EndingTests : GameTest
 	}
 
 	[Fact]
-	public void J31_SupportMailOpensMailtoWithDeviceOsAndLanguage()
+	public void SupportMailOpensMailtoWithDeviceOsAndLanguage()
 	{
 		Child(null, "Mailer").AddComponent<OpenMailer>().OpenMail();
 		string url = Assert.Single(EngineHost.OpenedURLs);
@@ -236,7 +236,7 @@ public class EndingTests : GameTest
 	}
 
 	[Fact]
-	public void J32_FairyBobsOnASineEveryOtherFixedFrame()
+	public void FairyBobsOnASineEveryOtherFixedFrame()
 	{
 		GameObject fairy = Child(null, "Fairy");
 		fairy.transform.position = new Vector3(3, 1, 0);

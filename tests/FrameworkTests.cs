@@ -18,7 +18,7 @@ public class FrameworkTests : GameTest
 	}
 
 	[Fact]
-	public void J33_ScriptRunsFlagsVariablesLoopAndCalls()
+	public void ScriptRunsFlagsVariablesLoopAndCalls()
 	{
 		bsScriptReader reader = Script(
 			"define MAX, 3;\n" +
@@ -57,7 +57,7 @@ public class FrameworkTests : GameTest
 	}
 
 	[Fact]
-	public void J33_BadArgumentReportsComandError()
+	public void BadArgumentReportsComandError()
 	{
 		bsScriptReader reader = Script("SetFlag a, 1;\nAdd abc;\nShow maybe;\n");
 		Assert.Null(reader.LoadComand());
@@ -73,7 +73,7 @@ public class FrameworkTests : GameTest
 
 	// 新しいフラグへの AddFlag、名前の頭が同じ変数、; だけの引数と最後の空の引数
 	[Fact]
-	public void J33_AddFlagLongerNamesAndEmptyArguments()
+	public void AddFlagLongerNamesAndEmptyArguments()
 	{
 		bsScriptReader reader = Script("$a = 1;\n$ab = 2;\nAddFlag n, 3;\nSay $ab,;\nLast 4,");
 		for (int i = 0; i < 3; i++) Assert.Null(reader.LoadComand());
@@ -87,7 +87,7 @@ public class FrameworkTests : GameTest
 	}
 
 	[Fact]
-	public void J34_PercentAndWeightedDraws()
+	public void PercentAndWeightedDraws()
 	{
 		Random.InitState(7);
 		int whole = 0, half = 0;
@@ -121,7 +121,7 @@ public class FrameworkTests : GameTest
 	}
 
 	[Fact]
-	public void J35_ProgressSurvivesRelaunch()
+	public void ProgressSurvivesRelaunch()
 	{
 		UserData.SaveUpdate();	// 読む前でも書ける
 		Assert.Equal(0, UserData.CoinCount);
@@ -143,7 +143,7 @@ public class FrameworkTests : GameTest
 	}
 
 	[Fact]
-	public void J35_CoinsJobItemsAndBagStayInLimits()
+	public void CoinsJobItemsAndBagStayInLimits()
 	{
 		Assert.Equal(0, UserData.CoinCount);
 		UserData.CoinCount = 1000000;
@@ -166,7 +166,7 @@ public class FrameworkTests : GameTest
 	}
 
 	[Fact]
-	public void J36_FpsTextAndFrameWait()
+	public void FpsTextAndFrameWait()
 	{
 		GameObject root = Root();
 		root.SetActive(true);

@@ -6,7 +6,7 @@ public class StartTests : GameTest
 	static void StartLogo() { LoadScene("logo", LogoScene.Create); }
 
 	[Fact]
-	public void J01_LogoFadesThenLoadsTitle()
+	public void LogoFadesThenLoadsTitle()
 	{
 		StartLogo();
 		Assert.Equal("logo", Scene);
@@ -18,7 +18,7 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
-	public void J01_SavedBattleLoadsBattleScene()
+	public void SavedBattleLoadsBattleScene()
 	{
 		ES2.Save<BattleSaveData>(new BattleSaveData(), "battleSave");
 		StartLogo();

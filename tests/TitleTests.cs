@@ -74,7 +74,7 @@ public class TitleTests : GameTest
 	static bool Hidden(params string[] names) { return Array.TrueForAll(names, n => !G(n).activeSelf); }
 
 	[Fact]
-	public void J02_StartShowsDifficultiesAndBackShowsTitle()
+	public void StartShowsDifficultiesAndBackShowsTitle()
 	{
 		StartTitle();
 		Frames(1);
@@ -90,7 +90,7 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
-	public void J02_DifficultyButtonsStartTheGameHardOnlyAfterNormalClear()
+	public void DifficultyButtonsStartTheGameHardOnlyAfterNormalClear()
 	{
 		StartTitle();
 		Touch("Button_Start");
@@ -111,7 +111,7 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
-	public void J03_HelpPagesThenBackToTitle()
+	public void HelpPagesThenBackToTitle()
 	{
 		StartTitle();
 		Touch("Button_Help");
@@ -126,7 +126,7 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
-	public void J04_ShopShowsItemsFailsUnpaidBuysPaidAndKnowsOwned()
+	public void ShopShowsItemsFailsUnpaidBuysPaidAndKnowsOwned()
 	{
 		StartTitle();
 		Touch("Button_Shop");
@@ -162,7 +162,7 @@ public class TitleTests : GameTest
 	}
 
 	[Fact]
-	public void J05_RankingShowsLeaderboardAndScoreGoesToSocial()
+	public void RankingShowsLeaderboardAndScoreGoesToSocial()
 	{
 		StartTitle(false);
 		Touch("Button_Runking");

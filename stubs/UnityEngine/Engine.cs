@@ -62,14 +62,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name, int parameters)
+		internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
 		{
-			string key = type.FullName + ":" + name + ":" + parameters;
+			string key = type.FullName + ":" + name + ":" + parameterCount;
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (m.Name == name && m.GetParameters().Length == parameters && !m.IsGenericMethod) { found = m; break; }
+					if (m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethod) { found = m; break; }
 				}
 				if (found != null) break;
 			}

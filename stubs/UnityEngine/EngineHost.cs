@@ -14,9 +14,9 @@ namespace UnityEngine
 
 		// 保存先（PlayerPrefs、セーブファイル）
 		public static string PersistentDataPath {
-			get { return Application.dataPath; }
+			get { return Application.persistentFolder; }
 			set {
-				Application.dataPath = value;
+				Application.persistentFolder = value;
 				PlayerPrefs.Reload();
 			}
 		}

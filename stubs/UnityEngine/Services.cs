@@ -90,9 +90,9 @@ namespace UnityEngine
 	public static class Application
 	{
 		internal static readonly List<string> openedURLs = new List<string>();
-		internal static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GyuGyuMonsters");
+		internal static string persistentFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GyuGyuMonsters");
 
-		public static string persistentDataPath { get { return dataPath; } }
+		public static string persistentDataPath { get { return persistentFolder; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; }
 		public static SystemLanguage systemLanguage {

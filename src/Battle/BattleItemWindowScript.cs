@@ -151,7 +151,7 @@ public class BattleItemWindowScript : MonoBehaviour {
 		selectSprite.gameObject = WindowObject.Find("Select");
 
 		int jobid = PlayerPrefs.GetInt("JOB");
-		if(jobid == 1 || jobid == 3) {
+		if(jobid == ConstUtil.Job_Adventure || jobid == ConstUtil.JOB_Thief) {
 			SKILL_NUM = 6;
 		}
 		else {

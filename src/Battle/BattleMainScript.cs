@@ -76,13 +76,11 @@ public class BattleMainScript : MonoBehaviour {
 		
 		//セーブデータを持っているか
 		bool hasSaveData = false;
-		int areaId = areaID;
 		if(ES2.Exists("battleSave")){
 			Debug.Log("！セーブデータをロードします");
 			hasSaveData = true;
 			isDataFromSave = true;
 			battleSave = ES2.Load<BattleSaveData>("battleSave");
-			areaId = battleSave.iLastMapID;
 		}else{
 			battleSave = new BattleSaveData();
 		}

@@ -39,7 +39,7 @@ public static class BattleSkillData
 
 		}
         int jobId = PlayerPrefs.GetInt ("JOB");
-        if (jobId == 1 || jobId == 3)
+        if (jobId == ConstUtil.Job_Adventure || jobId == ConstUtil.JOB_Thief)
         {
             //ファイター、スカウトの時は何もしない
         }

@@ -162,10 +162,10 @@ public class BattlePlayerScript : BattleCharacterScript
     public int getMaxLv()
     {
         int job = PlayerPrefs.GetInt("JOB");
-        if(job == 2 || job == 5) {
+        if(job == ConstUtil.JOB_Fighter || job == ConstUtil.JOB_Magician) {
             return 40;
         }
-        else if(job == 6 || job == 7 || job == 8) {
+        else if(job == ConstUtil.JOB_Sage || job == ConstUtil.JOB_Ninja || job == ConstUtil.JOB_Braver) {
             return 50;
         }
         return 30;
@@ -208,7 +208,7 @@ public class BattlePlayerScript : BattleCharacterScript
     {
         switch (job)
         {        
-            case 1:
+            case ConstUtil.Job_Adventure:
                 {
                     HpMax += 7;
                     Hp += 7;
@@ -216,7 +216,7 @@ public class BattlePlayerScript : BattleCharacterScript
                 }
                 break;
 
-            case 2:
+            case ConstUtil.JOB_Fighter:
                 {
                     HpMax += 9;        
                     Hp += 9;
@@ -224,7 +224,7 @@ public class BattlePlayerScript : BattleCharacterScript
                 }
                 break;
 
-            case 3:
+            case ConstUtil.JOB_Thief:
                 {
                     HpMax += 8;        
                     Hp += 8;
@@ -232,7 +232,7 @@ public class BattlePlayerScript : BattleCharacterScript
                 }
                 break;
 
-            case 4:
+            case ConstUtil.JOB_Priest:
                 {
                     HpMax += 6;        
                     Hp += 6;
@@ -240,7 +240,7 @@ public class BattlePlayerScript : BattleCharacterScript
                 }
                 break;
 
-            case 5:
+            case ConstUtil.JOB_Magician:
                 {
                     HpMax += 5;        
                     Hp += 5;
@@ -248,7 +248,7 @@ public class BattlePlayerScript : BattleCharacterScript
                 }
                 break;
 
-            case 6:
+            case ConstUtil.JOB_Sage:
                 {
                     HpMax += 7;        
                     Hp += 7;
@@ -256,7 +256,7 @@ public class BattlePlayerScript : BattleCharacterScript
                 }
                 break;
 
-            case 7:
+            case ConstUtil.JOB_Ninja:
                 {
                     HpMax += 8;        
                     Hp += 8;
@@ -264,7 +264,7 @@ public class BattlePlayerScript : BattleCharacterScript
                 }
                 break;
 
-            case 8:
+            case ConstUtil.JOB_Braver:
                 {
                     HpMax += 9;        
                     Hp += 9;
@@ -851,10 +851,10 @@ public class BattlePlayerScript : BattleCharacterScript
 
 		// アイテム所持状況
 		if(BattleMainScript.battleSave.itemsList == null){
-			BattleMainScript.battleSave.itemsList = new int[BattleItemData.ITEMDATA_MAX];
+			BattleMainScript.battleSave.itemsList = new int[ConstUtil.ITEM_TYPE_MAX];
 		}
 
-		for(int i = 0; i < BattleItemData.ITEMDATA_MAX; i++){
+		for(int i = 0; i < ConstUtil.ITEM_TYPE_MAX; i++){
 			BattleMainScript.battleSave.itemsList[i] = UserItemData.GetItemCount(i);
 		}
 		BattleMainScript.battleSave.specialEnemmyList = BattleEnemyScript.SpecialEnemyList;
@@ -939,7 +939,7 @@ public class BattlePlayerScript : BattleCharacterScript
 
     private bool checkAvoidTrap()
     {
-        if (job != 3)
+        if (job != ConstUtil.JOB_Thief)
         {
             return false;
         }
@@ -983,11 +983,11 @@ public class BattlePlayerScript : BattleCharacterScript
         //敵をポップ
         if (Probability.DetectFromPercent(getDropRate()))
         {
-            BattleItemBoxScript.CreateItemBox(MoveLastMaxX, MoveLastMaxY, false);
+            BattleItemBoxScript.CreateItemBox(MoveLastMapX, MoveLastMapY, false);
         }
         else
         {
-            BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, BattleMap.getEnemyLv());
+            BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, BattleMap.getEnemyLv());
         }
 
         BattleMainScript.TextWindow.InitText();
@@ -1141,12 +1141,12 @@ public class BattlePlayerScript : BattleCharacterScript
         if (BattleMap.isSiren && BattleTurnCount % 50 == 0)
         {
             // プレイヤーの足元に敵がいたら、消す（踏み潰しが起こった時のみ消す、通常プレイ時の演出）
-            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMaxX, MoveLastMaxY);
+            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMapX, MoveLastMapY);
             if (checkEnemy != null)
             {
                 checkEnemy.Delete();
             }
-            BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, 50, 7);
+            BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, 50, 7);
 
            
         }
@@ -1171,7 +1171,7 @@ public class BattlePlayerScript : BattleCharacterScript
         if (BattleMap.checkBoss1())
         {
             // プレイヤーの足元に敵がいたら、消す（踏み潰しが起こった時のみ消す、通常プレイ時の演出）
-            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMaxX, MoveLastMaxY);
+            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMapX, MoveLastMapY);
             if (checkEnemy != null)
             {
                 checkEnemy.Delete();
@@ -1182,38 +1182,38 @@ public class BattlePlayerScript : BattleCharacterScript
         if (BattleMap.checkBoss2())
         {
             // プレイヤーの足元に敵がいたら、消す（踏み潰しが起こった時のみ消す、通常プレイ時の演出）
-            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMaxX, MoveLastMaxY);
+            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMapX, MoveLastMapY);
             if (checkEnemy != null)
             {
                 checkEnemy.Delete();
             }
-			BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, 50, 1);
+			BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, 50, 1);
         }
 
         if (BattleMap.checkBoss3())
         {
             // プレイヤーの足元に敵がいたら、消す（踏み潰しが起こった時のみ消す、通常プレイ時の演出）
-            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMaxX, MoveLastMaxY);
+            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMapX, MoveLastMapY);
             if (checkEnemy != null)
             {
                 checkEnemy.Delete();
             }
-			BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, 50, 3);
+			BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, 50, 3);
         }
         if (BattleMap.checkBoss4())
         {
             // プレイヤーの足元に敵がいたら、消す（踏み潰しが起こった時のみ消す、通常プレイ時の演出）
-            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMaxX, MoveLastMaxY);
+            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMapX, MoveLastMapY);
             if (checkEnemy != null)
             {
                 checkEnemy.Delete();
             }
-			BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, 60, 4);
+			BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, 60, 4);
         }
         if (BattleMap.checkBossLast())
         {
             // プレイヤーの足元に敵がいたら、消す（踏み潰しが起こった時のみ消す、通常プレイ時の演出）
-            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMaxX, MoveLastMaxY);
+            BattleEnemyScript checkEnemy = BattleMap.GetEnemy(MoveLastMapX, MoveLastMapY);
             if (checkEnemy != null)
             {
                 checkEnemy.Delete();
@@ -1221,12 +1221,12 @@ public class BattlePlayerScript : BattleCharacterScript
             if (BattleMap.isHard)
             {
                 Debug.Log("ハードモード");
-                BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, 80, 6);
+                BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, 80, 6);
             }
             else
             {
                 Debug.Log("ノーマルモード");
-                BattleEnemyScript.CreateEnemy(MoveLastMaxX, MoveLastMaxY, 70, 5);
+                BattleEnemyScript.CreateEnemy(MoveLastMapX, MoveLastMapY, 70, 5);
             }
         }
     }
@@ -1684,7 +1684,7 @@ public class BattlePlayerScript : BattleCharacterScript
         int coinNum = 0;
         int getCoinLv = 1;
 
-        if (job == 3)
+        if (job == ConstUtil.JOB_Thief)
         {
             getCoinLv = 1;
         }
@@ -1718,7 +1718,7 @@ public class BattlePlayerScript : BattleCharacterScript
     /// <returns>確率5%〜20%</returns>
     private int getDropRate()
     {
-        if (job != 3)
+        if (job != ConstUtil.JOB_Thief)
         {
             if(BattleMap.isHard)
             {
@@ -2005,7 +2005,7 @@ public class BattlePlayerScript : BattleCharacterScript
 	void useJobSkill(int id){	    
         switch(Job)
         {
-            case 2:
+            case ConstUtil.JOB_Fighter:
                 {
                     Sp -= BattleSkillData.GetCostSP(id);
                     BattleMainScript.Sound.GetSound("UseStickItem").Play();
@@ -2037,13 +2037,13 @@ public class BattlePlayerScript : BattleCharacterScript
                     }
                 }
                 break;
-            case 4:
+            case ConstUtil.JOB_Priest:
                 {
                     Hp = hpMax;
                     Sp -= BattleSkillData.GetCostSP(id);
                 }
                 break;
-            case 5:
+            case ConstUtil.JOB_Magician:
                 {
                     Sp -= BattleSkillData.GetCostSP(id);
                     BattleMainScript.Sound.GetSound("UseStickItem").Play();
@@ -2058,7 +2058,7 @@ public class BattlePlayerScript : BattleCharacterScript
                     usingItemID = 7;
                 }
                 break;
-            case 6:
+            case ConstUtil.JOB_Sage:
                 {
                     Sp -= BattleSkillData.GetCostSP(id);
                     BattleMainScript.Sound.GetSound("UseStickItem").Play();
@@ -2114,7 +2114,7 @@ public class BattlePlayerScript : BattleCharacterScript
 
                 }
                 break;
-            case 7:
+            case ConstUtil.JOB_Ninja:
                 {
                     Sp -= BattleSkillData.GetCostSP(id);
                     BattleMainScript.Sound.GetSound("UseStickItem").Play();
@@ -2140,7 +2140,7 @@ public class BattlePlayerScript : BattleCharacterScript
 
                 }
                 break;
-            case 8:
+            case ConstUtil.JOB_Braver:
                 {
                     Sp -= BattleSkillData.GetCostSP(id);
                     BattleMainScript.Sound.GetSound("UseStickItem").Play();
@@ -2371,42 +2371,42 @@ public class BattlePlayerScript : BattleCharacterScript
     {
         switch (job)
         {        
-        case 1:
+        case ConstUtil.Job_Adventure:
             HpMax = 40;
             SpMax = 25;
             break;
             
-        case 2:
+        case ConstUtil.JOB_Fighter:
             HpMax = 50;
             SpMax = 15;
             break;
             
-        case 3:
+        case ConstUtil.JOB_Thief:
             HpMax = 45;
             SpMax = 20;
             break;
             
-        case 4:
+        case ConstUtil.JOB_Priest:
             HpMax = 35;
             SpMax = 30;
             break;
             
-        case 5:
+        case ConstUtil.JOB_Magician:
             HpMax = 30;
             SpMax = 35;
             break;
             
-        case 6:
+        case ConstUtil.JOB_Sage:
             HpMax = 40;
             SpMax = 30;
             break;
             
-        case 7:
+        case ConstUtil.JOB_Ninja:
             HpMax = 45;
             SpMax = 25;
             break;
             
-        case 8:
+        case ConstUtil.JOB_Braver:
             HpMax = 50;
             SpMax = 35;
             break;
@@ -2431,31 +2431,31 @@ public class BattlePlayerScript : BattleCharacterScript
         // 今のレベルから次のレベルに上がるのに必要な経験値
         switch (job)
         {
-            case 1:
+            case ConstUtil.Job_Adventure:
                 nextLvExp = lv * 4;
                 break;
-            case 2:
+            case ConstUtil.JOB_Fighter:
                 nextLvExp = lv * 6;
                 break;
-            case 3:
+            case ConstUtil.JOB_Thief:
                 nextLvExp = lv * 5;
                 break;
-            case 4:
+            case ConstUtil.JOB_Priest:
                 nextLvExp = lv * 5;
                 break;
-            case 5:
+            case ConstUtil.JOB_Magician:
                 nextLvExp = lv * 6;
                 break;
 
-            case 6:
+            case ConstUtil.JOB_Sage:
                 nextLvExp = lv * 7;
                 break;
 
-            case 7:
+            case ConstUtil.JOB_Ninja:
                 nextLvExp = lv * 7;
                 break;
 
-            case 8:
+            case ConstUtil.JOB_Braver:
                 nextLvExp = lv * 8;
                 break;
 
@@ -2493,7 +2493,7 @@ public class BattlePlayerScript : BattleCharacterScript
             poisonStatus.gameObject.SetActive (poison);
 		} else {
             UserItemData.InitItemCount();
-            for (int i = 0; i < BattleItemData.ITEMDATA_MAX; i++) {
+            for (int i = 0; i < ConstUtil.ITEM_TYPE_MAX; i++) {
                 if (BattleMainScript.battleSave.itemsList[i] != 0) {
                     UserItemData.AddItemCount (i, BattleMainScript.battleSave.itemsList[i]);
                 }

@@ -33,8 +33,8 @@ public class BattleCharacterScript : MonoBehaviour
 	public int MapY { get { return mapY; } }
 	public int MoveToMapX { get { return moveToMapX; } }
 	public int MoveToMapY { get { return moveToMapY; } }
-	public int MoveLastMaxX { get { return moveLastMapX; } }
-	public int MoveLastMaxY { get { return moveLastMapY; } }
+	public int MoveLastMapX { get { return moveLastMapX; } }
+	public int MoveLastMapY { get { return moveLastMapY; } }
 	public bool isMove { get { return moveFlag; } }
 	public CharacterWay Way {
 		get { return way; }

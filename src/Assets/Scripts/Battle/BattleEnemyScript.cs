@@ -310,7 +310,7 @@ public class BattleEnemyScript : BattleCharacterScript
 			setEnemy.Delete();
 		}
 		
-		CreateEnemy(MoveLastMaxX, MoveLastMaxY, BattleMap.getEnemyLv(), 0, true);
+		CreateEnemy(MoveLastMapX, MoveLastMapY, BattleMap.getEnemyLv(), 0, true);
 		UpdateRoot();
 		if(BattlePlayerScript.player.MapX == MapX && BattlePlayerScript.player.MapY == MapY) {
 			BattlePlayerScript.player.SetDamage(this);

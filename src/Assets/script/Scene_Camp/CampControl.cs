@@ -757,11 +757,11 @@ public class CampControl : MonoBehaviour
             {
                 UserData.CoinCount -= ConstUtil.ItemCost[iSelectIndex];
 
-                int tresstureCount = UserData.getJobItemCount((iSelectIndex + 1) + 1);
+                int jobItemCount = UserData.getJobItemCount((iSelectIndex + 1) + 1);
 
-                tresstureCount = tresstureCount + 1;
+                jobItemCount = jobItemCount + 1;
 
-                UserData.setJobItemCount(iSelectIndex + 1 + 1, tresstureCount);
+                UserData.setJobItemCount(iSelectIndex + 1 + 1, jobItemCount);
 
                 updateJobItemCount();
 
@@ -979,8 +979,8 @@ public class CampControl : MonoBehaviour
     public void ShowFairyAds()
     {
 
-        int tmp = PlayerPrefs.GetInt("SHOWED_ADS", 0);
-        if (tmp != 0)
+        int showedAds = PlayerPrefs.GetInt("SHOWED_ADS", 0);
+        if (showedAds != 0)
         {
             isShowedAds = true;
         }

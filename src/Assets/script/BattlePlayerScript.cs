@@ -148,7 +148,7 @@ public class BattlePlayerScript : BattleCharacterScript
             if (lv >= getMaxLv())
             {
                 lv = getMaxLv();
-                GameObject.Find("PlayerExp").SetActive(false);
+                bsWindow.FindGuiObject("PlayerStatus/PlayerExp").SetActive(false);
             }
             lvText.text = lv.ToString();
             lvTextTop.text = lv.ToString();
@@ -1984,6 +1984,7 @@ public class BattlePlayerScript : BattleCharacterScript
         {
             // 行動回数を増やす
             BattleTurnCount++;
+            StopCount--;
 
             if (StopCount == 0)
             {

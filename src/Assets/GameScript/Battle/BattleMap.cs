@@ -590,7 +590,7 @@ public static class BattleMap
 						int bossLast_x = file.ReadListInt("mox" + i + "_" + id_last);
 						int bossLast_y = file.ReadListInt("moy" + i + "_" + id_last);
 
-						BattleItemBoxScript.CreateItemBox(3, 1, true);
+						BattleItemBoxScript.CreateItemBox(4, 1, true);
 						if(isHard == true){
 							BattleEnemyScript.CreateEnemy( bossLast_x, bossLast_y, 80, 6, true ); /* Boss Last Hard*/
 						}else{
@@ -663,7 +663,7 @@ public static class BattleMap
 	
 	
 	static bool checkMapHihou(int x, int y){
-		if(checkBossLast() &&  isSiren == false){
+		if(GetItemBox(4, 1) != null &&  isSiren == false){
 			if(x == 4 && y == 1){
 				return true;
 			}

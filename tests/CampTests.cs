@@ -356,7 +356,7 @@ public class CampTests : GameTest
 		Assert.False(UserData.Sound);
 		Assert.Equal(1f, on.color.a);
 		Assert.Equal(0f, off.color.a);
-		Assert.Equal("BGM/campBGM", Bgm);
+		Assert.Equal("BGM/castle", Bgm);
 		camp.SoundConfig();
 		Assert.True(UserData.Sound);
 		Assert.Equal(0f, on.color.a);

@@ -311,6 +311,8 @@ public class CampControl : MonoBehaviour
         int rand = Random.Range(0,3);
         UserData.CoinCount = UserData.CoinCount + prize[rand];
         updateCoinCount();
+        PlayerPrefs.SetInt("SHOWED_ADS", 1);
+        isShowedAds = true;
     }
 
     void resultAds(ShowResult result)
@@ -1072,7 +1074,7 @@ public class CampControl : MonoBehaviour
             img_soundOff.color = new Color(1f, 1f, 1f, 0f);
 
             UserData.Sound = false;
-            BgmManager.Instance.Play("campBGM");
+            BgmManager.Instance.Play("castle");
         }
         else
         {
